@@ -1,12 +1,4 @@
 /// <summary>
-/// Numbering starts at 1, so a value of 0 matches no member.
-/// </summary>
-public enum OperatingSystem {
-	iOS = 1,
-	Android
-}
-
-/// <summary>
 /// Members take consecutive values from 1; inserting one in the middle renumbers everything after
 /// it.
 /// </summary>
@@ -32,12 +24,4 @@ public enum Platform {
 	AmazonKindleFireHD89,
 	NookTabletHD7,
 	NookTabletHD9
-}
-
-public enum Build {
-	Default = 1,
-	iPhoneLite,
-	GooglePlayLite,
-	AmazonLite,
-	BarnesNobleLite
 }

@@ -9,6 +9,8 @@ public class mgr_AndroidInput : MonoBehaviour {
 	
 	#region Variables
 	
+	public const string IAP_REMOVE_ADS = "aokclt_iap_remads";
+	
 	//List of delegates..
 	public delegate void AndroidHardwareInputDelegate(KeyCode keyCode);
 	//List of hardware buttons...

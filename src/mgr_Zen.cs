@@ -12,6 +12,19 @@ public class mgr_Zen : MonoBehaviour
 		CONFIG_3
 	}
 	
+	public static class Configs
+	{
+		public const GameConfig Novice = GameConfig.CONFIG_2;
+		public const GameConfig Giveaway = GameConfig.CONFIG_3;
+	}
+	
+	public enum MyMessages
+	{
+		LevelComplete = 0,
+		BalloonBonus = 7,
+		HolidayBonus = 8
+	}
+	
 	public enum GameMode
 	{
 		Init,

@@ -1,0 +1,52 @@
+// Stand-in for the UI kit's (EZ GUI) panels, not rebuilt: UIPanelManager brings its child panels in
+// by name and knows the current one; a panel brought in is activated, and one dismissed is
+// deactivated when deactivateAllOnDismiss is set. Each change is printed.
+using System.Linq;
+using UnityEngine;
+
+public class UIPanelBase : MonoBehaviour
+{
+	public bool deactivateAllOnDismiss;
+
+	public virtual void StartTransition(bool bringIn)
+	{
+		if (bringIn) gameObject.SetActiveRecursively(true);
+		else if (deactivateAllOnDismiss) gameObject.SetActiveRecursively(false);
+	}
+}
+
+public class UIPanel : UIPanelBase { }
+
+public class UIPanelManager : MonoBehaviour
+{
+	public enum MENU_DIRECTION { Auto, Forwards, Backwards, None }
+	public static UIPanelManager instance;
+	public UIPanelBase initialPanel;
+	UIPanelBase current;
+
+	public UIPanelBase CurrentPanel { get { return current; } }
+
+	void Awake() { if (instance == null) instance = this; }
+	void Start() { if (initialPanel != null && current == null) BringInImmediate(initialPanel.name); }
+
+	public void BringIn(string panelName) { Change(panelName, "brought in"); }
+	public void BringIn(string panelName, MENU_DIRECTION dir) { Change(panelName, "brought in"); }
+	public void BringInImmediate(string panelName) { Change(panelName, "brought in at once"); }
+	public void Dismiss()
+	{
+		if (current == null) return;
+		current.StartTransition(false);
+		Engine.Print("Panel " + current.name + " dismissed");
+		current = null;
+	}
+
+	void Change(string panelName, string how)
+	{
+		UIPanelBase panel = GetComponentsInChildren<UIPanelBase>(true).FirstOrDefault(p => p.name == panelName);
+		if (panel == null) { Debug.LogError("No panel named " + panelName); return; }
+		if (current != null && current != panel) current.StartTransition(false);
+		current = panel;
+		panel.StartTransition(true);
+		Engine.Print("Panel " + panelName + " " + how);
+	}
+}

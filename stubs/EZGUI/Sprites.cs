@@ -1,0 +1,37 @@
+// Stand-in for the UI kit's (EZ GUI) sprites, a renderer that is not rebuilt: SpriteText keeps its
+// text and colour, PackedSprite keeps its current animation.
+using UnityEngine;
+
+public class SpriteRoot : MonoBehaviour
+{
+	public Color color = Color.white;
+	public float width, height;
+
+	public virtual void SetColor(Color c) { color = c; }
+	public void SetSize(float w, float h) { width = w; height = h; }
+	public void SetCamera() { }
+}
+
+public class PackedSprite : SpriteRoot
+{
+	/// <summary>The sprite's animations by index, as the scene lists them.</summary>
+	public string[] animations = new string[0];
+	string current;
+	bool paused;
+
+	public string CurAnimName { get { return current; } }
+	public bool IsPaused { get { return paused; } }
+	public void PlayAnim(string name) { current = name; paused = false; }
+	public void PlayAnim(int index) { PlayAnim(index < animations.Length ? animations[index] : "anim" + index); }
+	public void PauseAnim() { paused = true; }
+	public void StopAnim() { current = null; paused = false; }
+}
+
+public class SpriteText : MonoBehaviour
+{
+	public string text = "";
+	public Color color = Color.white;
+
+	public string Text { get { return text; } set { text = value; } }
+	public void SetColor(Color c) { color = c; }
+}
