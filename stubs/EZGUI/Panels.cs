@@ -1,19 +1,10 @@
 // Stand-in for the UI kit's (EZ GUI) panels, not rebuilt: UIPanelManager brings its child panels in
-// by name and knows the current one; a panel brought in is activated, and one dismissed is
-// deactivated when deactivateAllOnDismiss is set. Each change is printed.
+// by name and knows the current one (the initial panel from the start). Panels only move on and off
+// the screen, so their objects stay as they are. Each change is printed.
 using System.Linq;
 using UnityEngine;
 
-public class UIPanelBase : MonoBehaviour
-{
-	public bool deactivateAllOnDismiss;
-
-	public virtual void StartTransition(bool bringIn)
-	{
-		if (bringIn) gameObject.SetActiveRecursively(true);
-		else if (deactivateAllOnDismiss) gameObject.SetActiveRecursively(false);
-	}
-}
+public class UIPanelBase : MonoBehaviour { }
 
 public class UIPanel : UIPanelBase { }
 
@@ -26,8 +17,11 @@ public class UIPanelManager : MonoBehaviour
 
 	public UIPanelBase CurrentPanel { get { return current; } }
 
-	void Awake() { if (instance == null) instance = this; }
-	void Start() { if (initialPanel != null && current == null) BringInImmediate(initialPanel.name); }
+	void Awake()
+	{
+		if (instance == null) instance = this;
+		current = initialPanel;
+	}
 
 	public void BringIn(string panelName) { Change(panelName, "brought in"); }
 	public void BringIn(string panelName, MENU_DIRECTION dir) { Change(panelName, "brought in"); }
@@ -35,7 +29,6 @@ public class UIPanelManager : MonoBehaviour
 	public void Dismiss()
 	{
 		if (current == null) return;
-		current.StartTransition(false);
 		Engine.Print("Panel " + current.name + " dismissed");
 		current = null;
 	}
@@ -44,9 +37,7 @@ public class UIPanelManager : MonoBehaviour
 	{
 		UIPanelBase panel = GetComponentsInChildren<UIPanelBase>(true).FirstOrDefault(p => p.name == panelName);
 		if (panel == null) { Debug.LogError("No panel named " + panelName); return; }
-		if (current != null && current != panel) current.StartTransition(false);
 		current = panel;
-		panel.StartTransition(true);
 		Engine.Print("Panel " + panelName + " " + how);
 	}
 }

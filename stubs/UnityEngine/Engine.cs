@@ -30,6 +30,9 @@ namespace UnityEngine
 
 		public static void Print(string line) { Output(line); }
 
+		/// <summary>Every object of the scene, active or not, in the order they were made.</summary>
+		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToList(); } }
+
 		/// <summary>Clears the scene, the clock and the stored prefs, for a new run in the same process.</summary>
 		public static void Reset()
 		{
