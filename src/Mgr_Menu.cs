@@ -631,13 +631,13 @@ public class mgr_Menu : MonoBehaviour
 	void AddQueryInventoryViaRestorePurchaseListeners()
 	{
 		mgr_Settings.QueryIntentoryViaRestorePurchaseSuccess += QueryInventoryViaRestorePurchaseSuccess;
-		mgr_Settings.QueryIntentoryViaRestorePurchaseSuccess += QueryInventoryViaRestorePurchaseFailure;
+		mgr_Settings.QueryIntentoryViaRestorePurchaseFailure += QueryInventoryViaRestorePurchaseFailure;
 	}
 	
 	void RemoveQueryInventoryViaRestorePurchaseListeners()
 	{
 		mgr_Settings.QueryIntentoryViaRestorePurchaseSuccess -= QueryInventoryViaRestorePurchaseSuccess;
-		mgr_Settings.QueryIntentoryViaRestorePurchaseSuccess -= QueryInventoryViaRestorePurchaseFailure;
+		mgr_Settings.QueryIntentoryViaRestorePurchaseFailure -= QueryInventoryViaRestorePurchaseFailure;
 	}
 	
 	public void PurchaseAdRemoval()

@@ -317,9 +317,9 @@ public class mgr_BalloonPop : MonoBehaviour
             iTween.FadeTo(blackScreenRes, iTween.Hash("alpha", 0.0f, "time", 0.0f));
             
             // Check if the user has unlocked the ad removal iap...
-            if(EncryptedPlayerPrefs.HasKey("DRALANIX_IAP_REMADS Purchased"))
+            if(EncryptedPlayerPrefs.HasKey("AOKCLT_IAP_REMADS Purchased"))
             {
-                if(EncryptedPlayerPrefs.GetInt("DRALANIX_IAP_REMADS Purchased") == 1)
+                if(EncryptedPlayerPrefs.GetInt("AOKCLT_IAP_REMADS Purchased") == 1)
                 {
                     UnlockAds();
                 }
@@ -1141,9 +1141,9 @@ public class mgr_BalloonPop : MonoBehaviour
     {
         if(isLiteVersion)
         {
-            if(EncryptedPlayerPrefs.HasKey("DRALANIX_IAP_REMADS Purchased"))
+            if(EncryptedPlayerPrefs.HasKey("AOKCLT_IAP_REMADS Purchased"))
             {
-                if(EncryptedPlayerPrefs.GetInt("DRALANIX_IAP_REMADS Purchased") != 1)
+                if(EncryptedPlayerPrefs.GetInt("AOKCLT_IAP_REMADS Purchased") != 1)
                 {
                     CreateResultsMenuAdBanner();
                 }
@@ -1513,9 +1513,9 @@ public class mgr_BalloonPop : MonoBehaviour
         
         if(isLiteVersion)
         {
-            if(EncryptedPlayerPrefs.HasKey("DRALANIX_IAP_REMADS Purchased"))
+            if(EncryptedPlayerPrefs.HasKey("AOKCLT_IAP_REMADS Purchased"))
             {
-                if(EncryptedPlayerPrefs.GetInt("DRALANIX_IAP_REMADS Purchased") != 1)
+                if(EncryptedPlayerPrefs.GetInt("AOKCLT_IAP_REMADS Purchased") != 1)
                 {
                     CreatePauseMenuAdBanner();
                 }

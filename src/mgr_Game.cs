@@ -243,6 +243,8 @@ public class mgr_Game : MonoBehaviour
 				VungleAndroidManager.onVungleAdStartEvent -= onVungleAdStartEvent;
 				VungleAndroidManager.onVungleAdEndEvent -= onVungleAdEndEvent;
 				VungleAndroidManager.onVungleViewEvent -= onVungleViewEvent;
+				GoogleIABManager.purchaseSucceededEvent -= purchaseSucceededEvent;
+				GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
 			}
 			else if (mgr_Settings.s_Instance.isAmazonBuild == true)
 			{
@@ -269,6 +271,8 @@ public class mgr_Game : MonoBehaviour
 			VungleAndroidManager.onVungleAdStartEvent += onVungleAdStartEvent;
 			VungleAndroidManager.onVungleAdEndEvent += onVungleAdEndEvent;
 			VungleAndroidManager.onVungleViewEvent += onVungleViewEvent;
+			GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
+			GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
 		}
 		else if (mgr_Settings.s_Instance.isAmazonBuild == true)
 		{
@@ -1661,9 +1665,9 @@ public class mgr_Game : MonoBehaviour
 	{
 	}
 	
-	void purchaseSucceededEvent( string itemId, string developerPayload )
+	void purchaseSucceededEvent( GooglePurchase purchase )
 	{
-		if (itemId == "aokclt_iap_remads")
+		if (purchase.productId == "aokclt_iap_remads")
 		{
 			//Log Event.
 			if (this.lastIAPButtonPressed == "PAUSE")
@@ -1695,7 +1699,7 @@ public class mgr_Game : MonoBehaviour
 		PurchaseCleanup();
 	}
 	
-	void purchaseFailedEvent( string itemId, string developerPayload )
+	void purchaseFailedEvent( string error )
 	{
 		PurchaseCleanup();
 		// Let the user know the purchase failed.

@@ -182,6 +182,8 @@ public class mgr_Zen : MonoBehaviour
 		MoPubAndroidManager.onAdFailedEvent += onAdFailed;
 		MoPubAndroidManager.onInterstitialLoadedEvent += interstitialDidLoadAdEvent;
 		MoPubAndroidManager.onInterstitialFailedEvent += interstitialDidFailToLoadAdEvent;
+		GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
+		GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
 	}
 	
 	void OnEnable()
@@ -200,6 +202,8 @@ public class mgr_Zen : MonoBehaviour
 			MoPubAndroidManager.onAdFailedEvent -= onAdFailed;
 			MoPubAndroidManager.onInterstitialLoadedEvent -= interstitialDidLoadAdEvent;
 			MoPubAndroidManager.onInterstitialFailedEvent -= interstitialDidFailToLoadAdEvent;
+			GoogleIABManager.purchaseSucceededEvent -= purchaseSucceededEvent;
+			GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
 		}
 	}
 	
@@ -1452,9 +1456,9 @@ public class mgr_Zen : MonoBehaviour
 	{
 	}
 	
-	private void purchaseSucceededEvent( string itemId, string developerPayload )
+	private void purchaseSucceededEvent( GooglePurchase purchase )
 	{
-		if(itemId == "aokclt_iap_remads")
+		if(purchase.productId == "aokclt_iap_remads")
 		{
 			// lastIAPButtonPressed only picks which analytics event is logged for the purchase.
 			if(lastIAPButtonPressed == "PAUSE")
@@ -1486,7 +1490,7 @@ public class mgr_Zen : MonoBehaviour
 		PurchaseCleanup();
 	}
 	
-	private void purchaseFailedEvent( string itemId, string developerPayload )
+	private void purchaseFailedEvent( string error )
 	{
 		PurchaseCleanup();
 		EtceteraAndroid.showAlert("Purchase Failed", "The purchased failed to complete.", "Okay");
