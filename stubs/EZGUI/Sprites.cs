@@ -20,7 +20,6 @@ public class PackedSprite : SpriteRoot
 	bool paused;
 
 	public string CurAnimName { get { return current; } }
-	public bool IsPaused { get { return paused; } }
 	public void PlayAnim(string name) { current = name; paused = false; }
 	public void PlayAnim(int index) { PlayAnim(index < animations.Length ? animations[index] : "anim" + index); }
 	public void PauseAnim() { paused = true; }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
 		float startedAt = float.NegativeInfinity, playLength;
 
 		public bool isPlaying
@@ -109,7 +108,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public int renderQueue;
 		public void SetColor(string property, Color c) { colors[property] = c; }
-		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : color; }
 	}
 
 	public class Renderer : Component

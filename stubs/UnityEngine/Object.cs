@@ -36,7 +36,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
 		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 	}
 
 	public sealed class GameObject : Object
@@ -84,7 +83,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : Component
 		{
@@ -144,7 +142,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
@@ -237,8 +234,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return (object)parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 lossyScale
@@ -275,6 +270,7 @@ namespace UnityEngine
 			else rotation = turn * rotation;
 		}
 		public int GetChildCount() { return children.Count; }
+		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string name)
 		{
@@ -286,7 +282,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 
 		internal IEnumerable<GameObject> SelfAndDescendants()
 		{

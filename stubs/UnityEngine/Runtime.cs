@@ -147,18 +147,15 @@ namespace UnityEngine
 			string v; float f;
 			return values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
 		}
-		public static string GetString(string key) { string v; return values.TryGetValue(key, out v) ? v : ""; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 
 		/// <summary>Every key and its value, in key order.</summary>
 		public static IEnumerable<KeyValuePair<string, string>> All { get { return values.ToList(); } }
 
 		static void Set(string key, string value) { values[key] = value; Save(); }
-		public static void Save()
+		static void Save()
 		{
 			if (file != null) File.WriteAllLines(file, values.Select(p => p.Key + "\t" + p.Value));
 		}
