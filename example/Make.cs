@@ -9,6 +9,7 @@ namespace Example
 		{
 			var go = new GameObject(name);
 			if (parent != null) go.transform.parent = parent;
+			go.transform.localPosition = Vector3.zero;
 			return go;
 		}
 
@@ -69,6 +70,40 @@ namespace Example
 		public static AudioSource Audio(GameObject go)
 		{
 			return go.GetComponent<AudioSource>() ?? go.AddComponent<AudioSource>();
+		}
+
+		public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
+		{
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			return box;
+		}
+
+		public static AudioClip Clip(string name)
+		{
+			return (AudioClip)Resources.Load(name);
+		}
+
+		public static AudioClip[] Clips(string name, int count)
+		{
+			var clips = new AudioClip[count];
+			for (int i = 0; i < count; i++) clips[i] = Clip(name + (i + 1));
+			return clips;
+		}
+
+		public static Texture[] Textures(int count)
+		{
+			var textures = new Texture[count];
+			for (int i = 0; i < count; i++) textures[i] = new Texture();
+			return textures;
+		}
+
+		public static T[] Fill<T>(int count, T value)
+		{
+			var values = new T[count];
+			for (int i = 0; i < count; i++) values[i] = value;
+			return values;
 		}
 
 		public static Renderer Renderer(GameObject go)

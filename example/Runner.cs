@@ -26,6 +26,7 @@ namespace Example
 			if (prefsFile != null) PlayerPrefs.UseFile(prefsFile);
 			Engine.Build(Prefabs.Register);
 			Engine.Scenes["Menu"] = () => { Markers(); MenuScene.Build(); };
+			Engine.Scenes["Mode_Classic"] = () => { Markers(); ClassicScene.Build(); };
 		}
 
 		public bool HasQuit { get { return Engine.HasQuit; } }

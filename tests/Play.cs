@@ -23,6 +23,21 @@ namespace Tests
 			runner.Start(scene);
 		}
 
+		/// <summary>Classic from the menu, as a player reaches it (back from a game, so no intro).</summary>
+		public static Play Mode(string button, bool lite = false, params string[] prefs)
+		{
+			var play = new Play("Menu", lite, null, new[] { "pf_fromGame\t1", "pf_WhatsNew_1_5_1\t1" }.Concat(prefs).ToArray());
+			return play.Do("wait 0.5", "press " + button, "wait 1.6");
+		}
+
+		/// <summary>Waits a frame at a time, at most the seconds given, until the condition holds.</summary>
+		public Play Until(System.Func<bool> condition, float seconds)
+		{
+			for (int i = 0; i < seconds * 30 && !condition(); i++) runner.Command("wait 0.0333");
+			Xunit.Assert.True(condition(), "waited " + seconds + " s in vain\n" + Output);
+			return this;
+		}
+
 		public Play Do(params string[] commands)
 		{
 			foreach (string c in commands) runner.Command(c);

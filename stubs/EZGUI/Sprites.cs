@@ -17,13 +17,13 @@ public class PackedSprite : SpriteRoot
 	/// <summary>The sprite's animations by index, as the scene lists them.</summary>
 	public string[] animations = new string[0];
 	string current;
-	bool paused;
 
 	public string CurAnimName { get { return current; } }
-	public void PlayAnim(string name) { current = name; paused = false; }
+	public void PlayAnim(string name) { current = name; }
 	public void PlayAnim(int index) { PlayAnim(index < animations.Length ? animations[index] : "anim" + index); }
-	public void PauseAnim() { paused = true; }
-	public void StopAnim() { current = null; paused = false; }
+	/// <summary>The animation holds its frame; its name stays current.</summary>
+	public void PauseAnim() { }
+	public void StopAnim() { current = null; }
 }
 
 public class SpriteText : MonoBehaviour

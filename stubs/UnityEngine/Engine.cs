@@ -176,8 +176,11 @@ namespace UnityEngine
 
 		internal static Object[] FindObjectsOfType(Type type)
 		{
-			return objects.Where(g => g.activeSelf && !g.destroyed && !g.isAsset)
-				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+			Object[] found = objects.Where(g => g.activeSelf && !g.destroyed && !g.isAsset)
+				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray();
+			Array typed = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return (Object[])typed;
 		}
 
 		/// <summary>Takes a built object out of the scene, as an asset that Resources.Load and Instantiate give.</summary>

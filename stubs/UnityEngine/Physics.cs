@@ -11,7 +11,14 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1;
-		public bool isKinematic;
+		bool kinematic;
+
+		/// <summary>A body made kinematic stops: it starts again from rest.</summary>
+		public bool isKinematic
+		{
+			get { return kinematic; }
+			set { kinematic = value; if (value) velocity = angularVelocity = Vector3.zero; }
+		}
 		public bool useGravity = true;
 
 		public void AddForce(Vector3 force, ForceMode mode)
