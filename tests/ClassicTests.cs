@@ -242,6 +242,9 @@ namespace Tests
 			play.Do("key Escape", "press btn_Resume", "key Menu", "press btn_Resume", "pause", "resume");
 			Assert.Equal(4, play.Count("Panel pnl_Pause brought in"));
 			Assert.Equal(0f, Time.timeScale);
+			play.Do("press btn_PauseRestart", "wait 1");
+			Assert.Equal(2, play.Count("Loaded scene Mode_Classic"));
+			Assert.Equal(2f, Time.timeScale);
 		}
 
 		[Fact]
