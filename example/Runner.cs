@@ -26,7 +26,8 @@ namespace Example
 			if (prefsFile != null) PlayerPrefs.UseFile(prefsFile);
 			Engine.Build(Prefabs.Register);
 			Engine.Scenes["Menu"] = () => { Markers(); MenuScene.Build(); };
-			Engine.Scenes["Mode_Classic"] = () => { Markers(); ClassicScene.Build(); };
+			Engine.Scenes["Mode_Classic"] = () => { Markers(); KitchenScene.BuildClassic(); };
+			Engine.Scenes["Mode_Zen"] = () => { Markers(); KitchenScene.BuildZen(); };
 		}
 
 		public bool HasQuit { get { return Engine.HasQuit; } }
