@@ -247,7 +247,7 @@ namespace Example
 			Wall("Floor", new Vector3(0, -14, 10), new Vector3(40, 2, 30));
 		}
 
-		static AlertPopup Popup(string name, Transform parent, MonoBehaviour game, string methods)
+		internal static AlertPopup Popup(string name, Transform parent, MonoBehaviour game, string methods)
 		{
 			AlertPopup popup = Add<AlertPopup>(name, parent);
 			popup.alertPopup = Obj(name + "Content", popup.transform);
@@ -595,7 +595,7 @@ namespace Example
 			return go.AddComponent<ParticleSystem>();
 		}
 
-		static void Wall(string name, Vector3 position, Vector3 size)
+		internal static void Wall(string name, Vector3 position, Vector3 size)
 		{
 			GameObject wall = Obj(name, null, position);
 			Box(wall, size, true);

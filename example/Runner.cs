@@ -28,6 +28,7 @@ namespace Example
 			Engine.Scenes["Menu"] = () => { Markers(); MenuScene.Build(); };
 			Engine.Scenes["Mode_Classic"] = () => { Markers(); KitchenScene.BuildClassic(); };
 			Engine.Scenes["Mode_Zen"] = () => { Markers(); KitchenScene.BuildZen(); };
+			Engine.Scenes["Mode_BalloonPop"] = () => { Markers(); BalloonPopScene.Build(); };
 		}
 
 		public bool HasQuit { get { return Engine.HasQuit; } }

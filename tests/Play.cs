@@ -33,8 +33,13 @@ namespace Tests
 		/// <summary>Waits a frame at a time, at most the seconds given, until the condition holds.</summary>
 		public Play Until(System.Func<bool> condition, float seconds)
 		{
-			for (int i = 0; i < seconds * 30 && !condition(); i++) runner.Command("wait 0.0333");
-			Xunit.Assert.True(condition(), "waited " + seconds + " s in vain\n" + Output);
+			bool met = condition();
+			for (int i = 0; i < seconds * 30 && !met; i++)
+			{
+				runner.Command("wait 0.0333");
+				met = condition();
+			}
+			Xunit.Assert.True(met, "waited " + seconds + " s in vain\n" + Output);
 			return this;
 		}
 
