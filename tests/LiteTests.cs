@@ -79,5 +79,74 @@ namespace Tests
 			var next = new Play("Menu", lite: true, prefsFile: play.PrefsFile).Do(ToMainMenu);
 			Assert.False(next.Saw("Banner asked for"), next.Output);
 		}
+	
+		// Remove-ads from the pause or results panel: billing is asked, answers unpaid, and the game
+		// closes its dialog and popup and says so.
+		static void RemoveAdsFails(Play play, string from, string popup)
+		{
+			int failed = play.Count("Alert: Purchase Failed");
+			play.Do("press " + from, "wait 1", "press " + popup + "RemoveAds", "wait 1");
+			Assert.Equal(failed + 1, play.Count("Alert: Purchase Failed"));
+			Assert.True(play.Lines.FindLastIndex(l => l == "Progress dialog closed") > play.Lines.FindLastIndex(l => l.StartsWith("Progress dialog:")), play.Output);
+			Assert.False(Play.Find<AlertPopup>(popup).isShowing);
+			Assert.Null(play.Pref("AOKCLT_IAP_REMADS Purchased"));
+		}
+
+		[Fact]
+		public void L2_classic_gives_85_seconds_and_pause_and_results_ask_for_banners_and_billing()
+		{
+			var play = Play.Mode("btn_Classic", true);
+			Assert.Equal("1:25", Play.Find<SpriteText>("txt_Time").Text);
+			play.Until(() => mgr_Game.s_Instance.fruitState == 1, 10);
+			int banners = play.Count("Banner asked for");
+			play.Do("press btn_Pause");
+			Assert.Equal(banners + 1, play.Count("Banner asked for"));
+			RemoveAdsFails(play, "btn_PauseRemoveAds", "IAP_PausePopup");
+			play.Do("press btn_Resume", "fling 160 20 160 400", "wait 92");
+			Assert.True(play.Saw("Panel pnl_Results brought in"), play.Output);
+			Assert.Equal(banners + 2, play.Count("Banner asked for"));
+			RemoveAdsFails(play, "btn_ResultsRemoveAds", "IAP_ResultsPopup");
+		}
+
+		[Fact]
+		public void L2_a_purchase_the_test_makes_succeed_in_a_game_unlocks_it()
+		{
+			var play = Play.Mode("btn_Zen", true).Until(() => mgr_Zen.s_Instance.fruitState == 1, 10);
+			play.Do("press btn_Pause", "press btn_PauseRemoveAds", "wait 1");
+			Raise(typeof(GoogleIABManager), "purchaseSucceededEvent", new GooglePurchase { productId = mgr_AndroidInput.IAP_REMOVE_ADS });
+			Assert.True(play.Saw("Alert: Purchase Successful"));
+			Assert.Equal("1", play.Pref("AOKCLT_IAP_REMADS Purchased"));
+			Assert.False(Play.Find<AlertPopup>("IAP_PausePopup").isShowing);
+		}
+
+		[Fact]
+		public void L2_zen_pause_and_results_ask_for_banners_and_billing()
+		{
+			var play = Play.Mode("btn_Zen", true).Until(() => mgr_Zen.s_Instance.fruitState == 1, 10);
+			int banners = play.Count("Banner asked for");
+			play.Do("press btn_Pause");
+			Assert.Equal(banners + 1, play.Count("Banner asked for"));
+			RemoveAdsFails(play, "btn_PauseRemoveAds", "IAP_PausePopup");
+			play.Do("press btn_EndGame", "wait 3");
+			Assert.True(play.Saw("Panel pnl_Results brought in"), play.Output);
+			Assert.Equal(banners + 2, play.Count("Banner asked for"));
+			RemoveAdsFails(play, "btn_ResultsRemoveAds", "IAP_ResultsPopup");
+		}
+
+		// Balloon Pop asks billing too, but has no purchase handlers of its own: the answer is unpaid
+		// and nothing is unlocked.
+		[Fact]
+		public void L2_balloon_pop_pause_and_results_ask_for_banners_and_billing()
+		{
+			var play = Play.Mode("btn_BalloonPop", true).Until(() => mgr_BalloonPop.s_Instance.myMode == mgr_BalloonPop.GameMode.PlayTime, 10);
+			int banners = play.Count("Banner asked for");
+			play.Do("press btn_Pause");
+			Assert.Equal(banners + 1, play.Count("Banner asked for"));
+			play.Do("press btn_PauseRemoveAds", "wait 1", "press IAP_PausePopupRemoveAds", "wait 1", "press btn_Resume");
+			Assert.True(play.Saw("Purchase answer: not paid"));
+			play.Until(() => play.Saw("Panel pnl_Results brought in"), 60);
+			Assert.Equal(banners + 2, play.Count("Banner asked for"));
+			Assert.Null(play.Pref("AOKCLT_IAP_REMADS Purchased"));
+		}
 	}
 }
