@@ -62,22 +62,11 @@ public class UIStateToggleBtn : UIButton
 
 public class UIBtnChangePanel : UIButton
 {
-	public enum ChangeType { BringIn, BringInImmediate, Dismiss, DismissImmediate, Forward, Back }
-	public ChangeType changeType;
 	public string panel = "";
 
 	protected override void AfterTap()
 	{
-		UIPanelManager manager = UIPanelManager.instance;
-		if (manager == null) return;
-		switch (changeType)
-		{
-			case ChangeType.BringIn: manager.BringIn(panel); break;
-			case ChangeType.BringInImmediate: manager.BringInImmediate(panel); break;
-			case ChangeType.Back: manager.BringIn(panel, UIPanelManager.MENU_DIRECTION.Backwards); break;
-			case ChangeType.Forward: manager.BringIn(panel, UIPanelManager.MENU_DIRECTION.Forwards); break;
-			default: manager.Dismiss(); break;
-		}
+		if (UIPanelManager.instance != null) UIPanelManager.instance.BringIn(panel);
 	}
 }
 

@@ -60,7 +60,6 @@ public abstract class EZAnimation
 
 	protected abstract void Apply(float t);
 	public void Stop() { running = false; }
-	public void End() { Apply(1); Stop(); }
 }
 
 public class EZAnimator : MonoBehaviour

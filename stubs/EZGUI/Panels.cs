@@ -10,7 +10,7 @@ public class UIPanel : UIPanelBase { }
 
 public class UIPanelManager : MonoBehaviour
 {
-	public enum MENU_DIRECTION { Auto, Forwards, Backwards, None }
+	public enum MENU_DIRECTION { Forwards, Backwards }
 	public static UIPanelManager instance;
 	public UIPanelBase initialPanel;
 	UIPanelBase current;
@@ -26,12 +26,6 @@ public class UIPanelManager : MonoBehaviour
 	public void BringIn(string panelName) { Change(panelName, "brought in"); }
 	public void BringIn(string panelName, MENU_DIRECTION dir) { Change(panelName, "brought in"); }
 	public void BringInImmediate(string panelName) { Change(panelName, "brought in at once"); }
-	public void Dismiss()
-	{
-		if (current == null) return;
-		Engine.Print("Panel " + current.name + " dismissed");
-		current = null;
-	}
 
 	void Change(string panelName, string how)
 	{

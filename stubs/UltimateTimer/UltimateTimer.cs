@@ -45,7 +45,6 @@ public class UltimateTimer : MonoBehaviour
 	public float TotalTimeToRun { get { return (minutes * 60 + seconds + fractionOfSeconds) * 1000f; } }
 	/// <summary>Milliseconds left in this run.</summary>
 	public float TimeLeft { get { return left < 0 ? TotalTimeToRun : left; } }
-	public bool IsRunning { get { return running; } }
 
 	public void SetTimer(float milliseconds, int repeatCount, bool startNow)
 	{

@@ -76,10 +76,7 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		/// <summary>The name of the animation playing now, or null.</summary>
-		public string current { get { return states.Values.Where(s => s.IsPlaying).Select(s => s.name).LastOrDefault(); } }
 		public bool isPlaying { get { return states.Values.Any(s => s.IsPlaying); } }
-		public bool IsPlaying(string name) { return this[name].IsPlaying; }
 
 		public bool Play() { if (clip == null) return false; this[clip.name].length = clip.length; return Play(clip.name); }
 		public bool Play(string name)
@@ -94,9 +91,7 @@ namespace UnityEngine
 			state.startedAt = Time.time;
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
-		public void Stop(string name) { this[name].playing = false; }
 	}
 
 	public class Texture : Object { }
@@ -147,10 +142,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class GUITexture : Behaviour
-	{
-		public Texture texture;
-	}
+	public sealed class GUITexture : Behaviour { }
 
 	public sealed class TextAsset : Object
 	{
