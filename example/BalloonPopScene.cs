@@ -196,26 +196,7 @@ namespace Example
 
 		static GameObject MakeFruit(string prefix, Transform parent, string tag)
 		{
-			GameObject go = Obj(prefix + tag, parent);
-			go.tag = tag;
-			Audio(go);
-			go.AddComponent<Rigidbody>().isKinematic = true;
-			go.AddComponent<SphereCollider>().radius = 0.5f;
-			Mode_BalloonPop_Fruit fruit = go.AddComponent<Mode_BalloonPop_Fruit>();
-			fruit.myType = (Mode_BalloonPop_Fruit.Type)System.Enum.Parse(typeof(Mode_BalloonPop_Fruit.Type), tag);
-			fruit.mySprite = go.AddComponent<PackedSprite>();
-			fruit.mySprite.animations = new[] { "ani_Idle", "ani_Scream" };
-			fruit.maxXForce = 6;
-			fruit.maxYForce = 16;
-			fruit.maxZForce = 10;
-			fruit.maxZRot = 2;
-			fruit.killTime = 10;
-			fruit.vo_myScream = Clip("vo_" + tag + "_Scream");
-			fruit.voBalloonEnter = new[] { "vo_" + tag + "_Balloon" };
-			fruit.voWelcomeResponse = new[] { "vo_" + tag + "_Welcome" };
-			fruit.myScoreBasedOnLevel = Fill(MaxWaves + 1, 100);
-			go.active = false;
-			return go;
+			return KitchenScene.MakeFruit(prefix + tag, parent, tag, typeof(Mode_BalloonPop_Fruit), "myScoreBasedOnLevel", Fill(MaxWaves + 1, 100));
 		}
 
 		// A balloon with its timer, its trigger below the basket line and its rider, made an asset.

@@ -263,10 +263,14 @@ namespace Example
 			return popup;
 		}
 
-		// Scores by level in Classic and by speed in Zen.
-		static int[] Scores(int classic, int[] zen) { return kinds.zen ? (int[])zen.Clone() : Fill(Levels + 1, classic); }
-
 		static GameObject MakeFruit(string name, Transform parent, string tag)
+		{
+			return kinds.zen ? MakeFruit(name, parent, tag, kinds.fruit, "myScoreBasedOnConfig", (int[])FruitScoreBySpeed.Clone())
+				: MakeFruit(name, parent, tag, kinds.fruit, "myScoreBasedOnLevel", Fill(Levels + 1, FruitScore));
+		}
+
+		/// <summary>A fruit of any mode (its script, and its score table under the script's name for it), waiting inactive.</summary>
+		internal static GameObject MakeFruit(string name, Transform parent, string tag, Type script, string scoreField, int[] scores)
 		{
 			GameObject go = Obj(name, parent);
 			go.tag = tag;
@@ -274,8 +278,8 @@ namespace Example
 			Rigidbody body = go.AddComponent<Rigidbody>();
 			body.isKinematic = true;
 			go.AddComponent<SphereCollider>().radius = 0.5f;
-			dynamic fruit = go.AddComponent(kinds.fruit);
-			fruit.myType = (dynamic)Enum.Parse(kinds.fruit.GetNestedType("Type"), tag == "Holiday" || tag == "Special" ? tag : tag);
+			dynamic fruit = go.AddComponent(script);
+			fruit.myType = (dynamic)Enum.Parse(script.GetNestedType("Type"), tag);
 			fruit.mySprite = go.AddComponent<PackedSprite>();
 			fruit.mySprite.animations = new[] { "ani_Idle", "ani_Scream", "ani_Talk", "ani_Fried", "ani_Balloon" };
 			fruit.maxXForce = 6f;
@@ -286,8 +290,7 @@ namespace Example
 			fruit.vo_myScream = Clip("vo_" + tag + "_Scream");
 			fruit.voBalloonEnter = new[] { "vo_" + tag + "_Balloon" };
 			fruit.voWelcomeResponse = new[] { "vo_" + tag + "_Welcome" };
-			if (kinds.zen) fruit.myScoreBasedOnConfig = Scores(0, FruitScoreBySpeed);
-			else fruit.myScoreBasedOnLevel = Scores(FruitScore, null);
+			script.GetField(scoreField).SetValue(fruit, scores);
 			go.active = false;
 			return go;
 		}

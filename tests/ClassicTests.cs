@@ -93,12 +93,6 @@ namespace Tests
 			Assert.InRange(HudSeconds(), before + 10 - 3, before + 10);
 		}
 	
-		// The end x on screen of a fling that reaches world x at the target's depth (x at full tilt given).
-		static string Aimed(float worldX, float fullTiltX, int endY)
-		{
-			float tilt = Mathf.Clamp(worldX / fullTiltX, -1, 1);
-			return "fling 160 20 " + (int)(160 + 160 * tilt) + " " + endY;
-		}
 
 		[Fact]
 		public void C5_the_knock_at_half_progress_a_shake_opens_the_cabinet_and_the_buddy_gives_time()
@@ -148,7 +142,7 @@ namespace Tests
 			for (int i = 0; i < 6 && lime.position.y < -10; i++) Served(play).Do(Centre, "wait 1.2");
 			Served(play);
 			float limeX = lime.position.x + (lime.position.x < 0 ? 1 : -1) * 0.5f * 1.52f;
-			play.Do(Aimed(limeX, 9.1f, 80), "wait 1.5");
+			play.Do(Play.Aimed(limeX, 9.1f, 80), "wait 1.5");
 			Assert.True(lime.position.y < -10, "the lime was not hit");
 			Served(play).Do("fling 160 20 160 130", "wait 1.5");
 			Served(play).Do("fling 160 20 96 130", "wait 1.5");
@@ -173,7 +167,7 @@ namespace Tests
 			float Predicted() { return balloon.position.x + (balloon.position.x < 0 ? 1 : -1) * 2 * 0.8f; }
 			play.Until(() => Mathf.Abs(Predicted()) < 4, 8);
 			int before = HudSeconds();
-			play.Do(Aimed(Predicted(), 4.8f, 320), "wait 2");
+			play.Do(Play.Aimed(Predicted(), 4.8f, 320), "wait 2");
 			Assert.Equal(1, Game.balloonPops);
 			Assert.True(balloon.position.y > 10);
 			Assert.InRange(HudSeconds(), before + 5 - 3, before + 5);
@@ -187,7 +181,7 @@ namespace Tests
 			play.Until(() => stocking.fruitTriggers.Any(t => t.gameObject.active), 30);
 			Served(play);
 			int before = Game.gameScore;
-			play.Do(Aimed(stocking.transform.position.x, 7.66f, 260), "wait 1.5");
+			play.Do(Play.Aimed(stocking.transform.position.x, 7.66f, 260), "wait 1.5");
 			Assert.Equal(before + 5 * 100, Game.gameScore);
 		}
 

@@ -49,6 +49,13 @@ namespace Tests
 			return this;
 		}
 
+		/// <summary>A fling from the bottom centre whose end x on screen sends the fruit to world x at the target's depth (fullTiltX: where a full tilt goes).</summary>
+		public static string Aimed(float worldX, float fullTiltX, int endY)
+		{
+			float tilt = UnityEngine.Mathf.Clamp(worldX / fullTiltX, -1, 1);
+			return "fling 160 20 " + (int)(160 + 160 * tilt) + " " + endY;
+		}
+
 		public bool Saw(string text) { return Lines.Any(l => l.Contains(text)); }
 		public int Count(string text) { return Lines.Count(l => l.Contains(text)); }
 		public string Pref(string key) { return PlayerPrefs.All.Where(p => p.Key == key).Select(p => p.Value).FirstOrDefault(); }

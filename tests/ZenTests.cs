@@ -11,11 +11,6 @@ namespace Tests
 		static mgr_Zen Game { get { return mgr_Zen.s_Instance; } }
 		static Play Start(params string[] prefs) { return Play.Mode("btn_Zen", false, prefs).Until(() => Game.fruitState == 1, 10); }
 		static Play Served(Play play) { return play.Until(() => Game.fruitState == 1, 5); }
-		static string Aimed(float worldX, float fullTiltX, int endY)
-		{
-			float tilt = Mathf.Clamp(worldX / fullTiltX, -1, 1);
-			return "fling 160 20 " + (int)(160 + 160 * tilt) + " " + endY;
-		}
 
 		[Fact]
 		public void Z1_countdown_no_timer_and_the_first_fruit()
@@ -93,7 +88,7 @@ namespace Tests
 			play.Until(() => lime.position.y > -10, 3);
 			Served(play);
 			float limeX = lime.position.x + (lime.position.x < 0 ? 1 : -1) * 0.5f * 1.52f;
-			play.Do(Aimed(limeX, 9.1f, 80), "wait 1.5");
+			play.Do(Play.Aimed(limeX, 9.1f, 80), "wait 1.5");
 			Served(play).Do("fling 160 20 160 130", "wait 1.5");
 			Served(play).Do("fling 160 20 96 130", "wait 1.5");
 			Served(play).Do("press btn_OpenDoor", "wait 0.5");
@@ -115,7 +110,7 @@ namespace Tests
 			float Predicted() { return balloon.position.x + (balloon.position.x < 0 ? 1 : -1) * 2 * 0.8f; }
 			play.Until(() => Mathf.Abs(Predicted()) < 4, 8);
 			int before = Game.gameScore;
-			play.Do(Aimed(Predicted(), 4.8f, 320), "wait 2");
+			play.Do(Play.Aimed(Predicted(), 4.8f, 320), "wait 2");
 			Assert.Equal(1, Game.balloonPops);
 			Assert.Equal(before + 3000, Game.gameScore);
 		}
@@ -128,7 +123,7 @@ namespace Tests
 			play.Until(() => stocking.fruitTriggers.Any(t => t.gameObject.active), 30);
 			Served(play);
 			int before = Game.gameScore;
-			play.Do(Aimed(stocking.transform.position.x, 7.66f, 260), "wait 1.5");
+			play.Do(Play.Aimed(stocking.transform.position.x, 7.66f, 260), "wait 1.5");
 			Assert.Equal(before + 5 * 1000, Game.gameScore);
 		}
 
