@@ -209,6 +209,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void C10_a_catch_after_the_buzzer_that_reaches_the_gate_extends_play()
+		{
+			var play = Start();
+			for (int i = 0; i < 2; i++) Served(play).Do(Centre, "wait 1.2");
+			System.Reflection.FieldInfo timeLeft = typeof(Timer).GetField("timeLeft", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Timer timer = Play.Find<Timer>("Timer");
+			Served(play).Until(() => (float)timeLeft.GetValue(timer) < 1.4f, 110).Do(Centre);
+			play.Until(() => Game.timerExpired, 2);
+			play.Do("wait 1.5");
+			Assert.Equal(2, Game.currLevel);
+			Assert.Equal(mgr_Game.GameMode.PlayTime, Game.myMode);
+			Assert.True((float)timeLeft.GetValue(timer) > 5, "no bonus time after the buzzer");
+			play.Do("wait 3");
+			Assert.False(play.Saw("Panel pnl_Results brought in"));
+		}
+
+		[Fact]
 		public void C10_a_lower_score_keeps_the_high_score()
 		{
 			var play = Play.Mode("btn_Classic", false, "pf_highScore\t5000", "pf_highLevel\t4").Until(() => Game.fruitState == 1, 10).Do(Centre, "wait 106");
