@@ -77,33 +77,42 @@ public class EZAnimator : MonoBehaviour
 	}
 }
 
-public class AnimatePosition : EZAnimation
+/// <summary>A vector of a transform moved from a start to an end (By: the end is the start plus the amount).</summary>
+public abstract class AnimateVector : EZAnimation
 {
-	Transform target;
-	Vector3 from, to;
+	protected Transform target;
+	protected Vector3 from, to;
 
+	protected void Begin(GameObject go, ANIM_MODE mode, Vector3 start, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
+	{
+		target = go.transform;
+		from = start;
+		to = mode == ANIM_MODE.By ? start + dest : dest;
+		Setup(go, interp, dur, delay, startDel, endDel);
+	}
+}
+
+public class AnimatePosition : AnimateVector
+{
 	public static AnimatePosition Do(GameObject go, ANIM_MODE mode, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
 	{
 		return Do(go, mode, go.transform.localPosition, dest, interp, dur, delay, startDel, endDel);
 	}
 	public static AnimatePosition Do(GameObject go, ANIM_MODE mode, Vector3 start, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
 	{
-		var a = new AnimatePosition { target = go.transform, from = start, to = mode == ANIM_MODE.By ? start + dest : dest };
-		a.Setup(go, interp, dur, delay, startDel, endDel);
+		var a = new AnimatePosition();
+		a.Begin(go, mode, start, dest, interp, dur, delay, startDel, endDel);
 		return a;
 	}
 	protected override void Apply(float t) { target.localPosition = Vector3.LerpUnclamped(from, to, t); }
 }
 
-public class AnimateScale : EZAnimation
+public class AnimateScale : AnimateVector
 {
-	Transform target;
-	Vector3 from, to;
-
 	public static AnimateScale Do(GameObject go, ANIM_MODE mode, Vector3 start, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
 	{
-		var a = new AnimateScale { target = go.transform, from = start, to = mode == ANIM_MODE.By ? start + dest : dest };
-		a.Setup(go, interp, dur, delay, startDel, endDel);
+		var a = new AnimateScale();
+		a.Begin(go, mode, start, dest, interp, dur, delay, startDel, endDel);
 		return a;
 	}
 	protected override void Apply(float t) { target.localScale = Vector3.LerpUnclamped(from, to, t); }
