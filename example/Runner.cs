@@ -142,7 +142,7 @@ namespace Example
 			{
 				TouchPhase phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : TouchPhase.Moved;
 				Vector2 at = from + (to - from) * ((float)i / frames);
-				Input.Feed(new[] { new Touch { fingerId = 0, position = at, phase = phase } });
+				Input.Feed(new[] { new Touch { position = at, phase = phase } });
 				Frame();
 			}
 			Input.Feed(null);

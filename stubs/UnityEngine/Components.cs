@@ -64,7 +64,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public WrapMode wrapMode;
 
 		/// <summary>The state of the named animation (a placeholder of one second unless the scene sets another).</summary>
 		public AnimationState this[string name]
@@ -72,7 +71,7 @@ namespace UnityEngine
 			get
 			{
 				AnimationState s;
-				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name, wrapMode = wrapMode };
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
 				return s;
 			}
 		}

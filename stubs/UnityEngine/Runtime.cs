@@ -9,12 +9,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { IPhonePlayer, Android }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum KeyCode { None, Escape, Menu }
-	public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-	public enum WrapMode { Default, Once, Loop }
+	public enum ForceMode { Force, Impulse, VelocityChange }
+	public enum WrapMode { Default, Loop }
 
 	public static class Time
 	{
@@ -35,9 +35,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
