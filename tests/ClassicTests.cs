@@ -259,12 +259,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void C12_sharing_the_results_is_refused_by_the_sign_in()
+		public void C12_the_results_are_posted_to_twitter_with_that_games_score()
 		{
-			var play = Start().Do("fling 160 20 160 400", "wait 106", "press btn_Twitter");
+			var play = Start().Do(Centre, "wait 106", "press btn_Twitter", "wait 0.1");
 			Assert.True(play.Saw("Panel pnl_Results brought in"));
-			Assert.True(play.Saw("Twitter sign-in refused"));
-			Assert.False(play.Saw("Twitter post"));
+			Assert.Equal(200, Game.gameScore);
+			Assert.True(play.Saw("Twitter post: I scored 200 playing"), play.Output);
+			Assert.True(play.Saw("Post Complete"));
+			play.Do("press btn_Twitter");
+			Assert.Equal(2, play.Count("Twitter post: I scored 200 playing"));
+			Assert.Equal(1, play.Count("Twitter sign-in asked for"));
 			Assert.False(GameObject.Find("btn_Facebook"));
 		}
 	}

@@ -142,11 +142,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M8_game_center_sign_in_is_refused_and_the_failure_handler_runs()
+		public void M8_game_center_signs_in_and_shows_the_alias_then_the_achievements()
 		{
-			var play = new Play("Menu").Do(Intro, "press btn_GameCenter", "press btn_GameCenter");
-			Assert.Equal(2, play.Count("Game Center sign-in refused"));
-			Assert.False(Play.Find<mgr_GameCenter>("mgr_GameCenter").gcAuth);
+			var play = new Play("Menu").Do(Intro, "press btn_GameCenter");
+			Assert.True(Play.Find<mgr_GameCenter>("mgr_GameCenter").gcAuth);
+			Assert.Equal(System.Environment.UserName, Play.Find<SpriteText>("txt_GCAlias").Text);
+			Assert.False(play.Saw("achievements shown"));
+			play.Do("press btn_GameCenter");
+			Assert.True(play.Saw("Game Center achievements shown"));
 		}
 	}
 }

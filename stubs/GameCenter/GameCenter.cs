@@ -1,5 +1,6 @@
 // Plain stand-in for the Game Center plug-in, a sign-in service that is not rebuilt: the service
-// reports itself available and sign-in always refuses, raising playerFailedToAuthenticate.
+// reports itself available, sign-in signs in the machine's user and raises playerAuthenticated, and
+// the achievements are printed as shown.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,17 +18,17 @@ public static class GameCenterManager
 	public static event Action<List<GameCenterPlayer>> playerDataLoaded;
 	public static event Action<string> loadPlayerDataFailed;
 
-	internal static void RefuseSignIn()
+	internal static void SignIn()
 	{
-		Engine.Print("Game Center sign-in refused");
-		if (playerFailedToAuthenticate != null) playerFailedToAuthenticate("sign-in is not available");
+		Engine.Print("Game Center signed in: " + GameCenterBinding.playerAlias());
+		if (playerAuthenticated != null) playerAuthenticated();
 	}
 }
 
 public static class GameCenterBinding
 {
 	public static bool isGameCenterAvailable() { return true; }
-	public static void authenticateLocalPlayer() { GameCenterManager.RefuseSignIn(); }
-	public static void showAchievements() { Engine.Print("Game Center achievements are not available"); }
-	public static string playerAlias() { return ""; }
+	public static void authenticateLocalPlayer() { GameCenterManager.SignIn(); }
+	public static void showAchievements() { Engine.Print("Game Center achievements shown"); }
+	public static string playerAlias() { return Environment.UserName; }
 }

@@ -1,18 +1,26 @@
-// Plain stand-ins for the Prime31 Twitter and Facebook plug-ins (sign-in services, not rebuilt): no
-// session is ever signed in, and every sign-in is refused (Twitter raises loginDidFailEvent).
+// Plain stand-ins for the Prime31 Twitter and Facebook plug-ins (sign-in services, not rebuilt).
+// Twitter signs in the machine's user a frame after the dialog is asked for, stays signed in for the
+// rest of the run and prints each post; Facebook has no session and refuses.
 using System;
 using UnityEngine;
 
 public static class TwitterAndroid
 {
 	public static void init(string consumerKey, string consumerSecret) { }
-	public static bool isLoggedIn() { return false; }
+	internal static bool signedIn;
+
+	public static bool isLoggedIn() { return signedIn; }
 	public static void showLoginDialog()
 	{
-		Engine.Print("Twitter sign-in refused");
-		TwitterAndroidManager.RaiseLoginFailed("sign-in is not available");
+		Engine.Print("Twitter sign-in asked for");
+		Engine.Invoke(null, () =>
+		{
+			signedIn = true;
+			Engine.Print("Twitter signed in: " + Environment.UserName);
+			TwitterAndroidManager.RaiseLoginSucceeded(Environment.UserName);
+		}, 0);
 	}
-	public static void postUpdate(string update) { Engine.Print("Twitter post refused: not signed in"); }
+	public static void postUpdate(string update) { Engine.Print("Twitter post: " + update); }
 }
 
 public static class TwitterAndroidManager
@@ -20,7 +28,7 @@ public static class TwitterAndroidManager
 	public static event Action<string> loginDidSucceedEvent;
 	public static event Action<string> loginDidFailEvent;
 
-	internal static void RaiseLoginFailed(string error) { if (loginDidFailEvent != null) loginDidFailEvent(error); }
+	internal static void RaiseLoginSucceeded(string user) { if (loginDidSucceedEvent != null) loginDidSucceedEvent(user); }
 }
 
 public static class FacebookAndroid

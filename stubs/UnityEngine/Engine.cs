@@ -33,12 +33,12 @@ namespace UnityEngine
 		/// <summary>Every object of the scene, active or not, in the order they were made.</summary>
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToList(); } }
 
-		/// <summary>Clears the scene, the clock and the stored prefs, for a new run in the same process.</summary>
+		/// <summary>Clears the scene, the clock, the stored prefs and the sign-in, for a new run in the same process.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToList()) DestroyNow(go);
 			objects.Clear(); destroyQueue.Clear(); invocations.Clear(); Scenes.Clear();
-			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear();
+			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear(); TwitterAndroid.signedIn = false;
 			Time.Reset(); pendingLevel = null; loading = 0; fixedTime = 0; HasQuit = false; FrameCount = 0;
 		}
 
