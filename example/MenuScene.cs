@@ -91,14 +91,15 @@ namespace Example
 			menu.YouTubeGO = Button("btn_YouTube", main, menu, "LaunchYouTube").gameObject;
 			menu.YouTubeGOLite = Button("btn_YouTubeLite", main, menu, "LaunchYouTube").gameObject;
 			menu.gameCenterGO = Button("btn_GameCenter", main, gameCenter, "GCAuthenticate").gameObject;
-			menu.IAP_ZeroAdsGO = Button("btn_RemoveAds", main, menu, "PurchaseAdRemoval").gameObject;
-			menu.IAP_ZeroAdsGO.active = false;
-			UIButton orangeButton = Button("btn_IAPOrange", main, menu, "PurchaseAdRemoval");
+			menu.IAP_ZeroAdsGO = Obj("IAP_ZeroAds", main);
+			Button("btn_RemoveAds", menu.IAP_ZeroAdsGO.transform, menu, "PurchaseAdRemoval");
+			UIButton orangeButton = Button("btn_IAPOrange", menu.IAP_ZeroAdsGO.transform, menu, "PurchaseAdRemoval");
 			Audio(orangeButton.gameObject);
 			orangeButton.gameObject.AddComponent<OrangeTalk>().mySprite = orangeButton;
 			orangeButton.GetComponent<OrangeTalk>().voMyTalk = new[] { "vo_Orange_Upgrade1", "vo_Orange_Upgrade2", "vo_Orange_Upgrade3" };
 			menu.IAP_OrangeBtn = orangeButton.gameObject;
 			menu.iap_Orange_Timer = Add<UltimateTimer>("IAP_OrangeTimer", main);
+			menu.IAP_ZeroAdsGO.SetActiveRecursively(false);
 
 			Transform modes = Panel("pnl_ModeSelect", ui).transform;
 			Button("btn_Classic", modes, menu, "PlayClassic");

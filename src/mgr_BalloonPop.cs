@@ -169,6 +169,8 @@ public class mgr_BalloonPop : MonoBehaviour
         MoPubAndroidManager.onAdFailedEvent += onAdFailed;
         MoPubAndroidManager.onInterstitialLoadedEvent += interstitialDidLoadAdEvent;
         MoPubAndroidManager.onInterstitialFailedEvent += interstitialDidFailToLoadAdEvent;
+        GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
+        GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
         
         if(mgr_Settings.s_Instance.isGoogleBuild)
         {
@@ -200,6 +202,8 @@ public class mgr_BalloonPop : MonoBehaviour
             MoPubAndroidManager.onAdFailedEvent -= onAdFailed;
             MoPubAndroidManager.onInterstitialLoadedEvent -= interstitialDidLoadAdEvent;
             MoPubAndroidManager.onInterstitialFailedEvent -= interstitialDidFailToLoadAdEvent;
+            GoogleIABManager.purchaseSucceededEvent -= purchaseSucceededEvent;
+            GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
             
             if(mgr_Settings.s_Instance.isGoogleBuild)
             {
@@ -1384,7 +1388,7 @@ public class mgr_BalloonPop : MonoBehaviour
             if(mgr_Settings.s_Instance.isBillingSupported)
             {
                 EtceteraAndroid.showProgressDialog("Processing", "Please Wait...");
-                GoogleIAB.purchaseProduct("YOUR_REMOVE_ADS_PRODUCT_ID");
+                GoogleIAB.purchaseProduct(mgr_AndroidInput.IAP_REMOVE_ADS);
             }
             else
             {
@@ -1421,7 +1425,7 @@ public class mgr_BalloonPop : MonoBehaviour
             if(mgr_Settings.s_Instance.isBillingSupported)
             {
                 EtceteraAndroid.showProgressDialog("Processing", "Please Wait...");
-                GoogleIAB.purchaseProduct("YOUR_REMOVE_ADS_PRODUCT_ID");
+                GoogleIAB.purchaseProduct(mgr_AndroidInput.IAP_REMOVE_ADS);
             }
             else
             {
@@ -1433,6 +1437,22 @@ public class mgr_BalloonPop : MonoBehaviour
         {
             EtceteraAndroid.showAlert("No Internet Connection", "Making a purchase requires a connection to the internet.", "OK");
         }
+    }
+
+    private void purchaseSucceededEvent(GooglePurchase purchase)
+    {
+        if(purchase.productId == mgr_AndroidInput.IAP_REMOVE_ADS)
+        {
+            EncryptedPlayerPrefs.SetInt("AOKCLT_IAP_REMADS Purchased", 1);
+            UnlockAds();
+            PurchaseCleanup();
+        }
+    }
+
+    private void purchaseFailedEvent(string error)
+    {
+        PurchaseCleanup();
+        EtceteraAndroid.showAlert("Purchase Failed", "The purchased failed to complete.", "Okay");
     }
 
     private void AlertButtonClicked(string buttonName)

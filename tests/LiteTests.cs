@@ -133,8 +133,6 @@ namespace Tests
 			RemoveAdsFails(play, "btn_ResultsRemoveAds", "IAP_ResultsPopup");
 		}
 
-		// Balloon Pop asks billing too, but has no purchase handlers of its own: the answer is unpaid
-		// and nothing is unlocked.
 		[Fact]
 		public void L2_balloon_pop_pause_and_results_ask_for_banners_and_billing()
 		{
@@ -142,11 +140,19 @@ namespace Tests
 			int banners = play.Count("Banner asked for");
 			play.Do("press btn_Pause");
 			Assert.Equal(banners + 1, play.Count("Banner asked for"));
-			play.Do("press btn_PauseRemoveAds", "wait 1", "press IAP_PausePopupRemoveAds", "wait 1", "press btn_Resume");
-			Assert.True(play.Saw("Purchase answer: not paid"));
-			play.Until(() => play.Saw("Panel pnl_Results brought in"), 60);
+			RemoveAdsFails(play, "btn_PauseRemoveAds", "IAP_PausePopup");
+			Assert.True(play.Saw("Purchase asked for: aokclt_iap_remads"));
+			play.Do("press btn_Resume").Until(() => play.Saw("Panel pnl_Results brought in"), 60);
 			Assert.Equal(banners + 2, play.Count("Banner asked for"));
-			Assert.Null(play.Pref("AOKCLT_IAP_REMADS Purchased"));
+			RemoveAdsFails(play, "btn_ResultsRemoveAds", "IAP_ResultsPopup");
+		}
+
+		[Fact]
+		public void L1_L2_a_purchased_flag_written_by_hand_unlocks_nothing()
+		{
+			var play = Play.Mode("btn_Classic", true, "AOKCLT_IAP_REMADS Purchased\t1", "AOKCLT_IAP_REMADS Purchased check\t1");
+			Assert.True(play.Saw("Banner asked for"), play.Output);
+			Assert.Equal("1:25", Play.Find<SpriteText>("txt_Time").Text);
 		}
 	}
 }

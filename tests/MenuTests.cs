@@ -32,6 +32,8 @@ namespace Tests
 			Assert.Equal("4200", Play.Find<SpriteText>("txt_HighScore").Text);
 			Assert.Equal("3", Play.Find<SpriteText>("txt_HighLevel").Text);
 			Assert.False(GameObject.Find("btn_MenuTutorial"));
+			Assert.False(GameObject.Find("btn_IAPOrange"));
+			Assert.False(GameObject.Find("btn_RemoveAds"));
 		}
 
 		[Fact]
