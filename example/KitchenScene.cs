@@ -242,8 +242,8 @@ namespace Example
 
 			// The walls: a fruit that leaves the kitchen is reset.
 			Wall("WallBack", new Vector3(0, 0, 22), new Vector3(40, 40, 1));
-			Wall("WallLeft", new Vector3(-13, 0, 10), new Vector3(1, 40, 30));
-			Wall("WallRight", new Vector3(13, 0, 10), new Vector3(1, 40, 30));
+			Wall("WallLeft", new Vector3(-15, 0, 10), new Vector3(1, 40, 30));
+			Wall("WallRight", new Vector3(15, 0, 10), new Vector3(1, 40, 30));
 			Wall("Floor", new Vector3(0, -14, 10), new Vector3(40, 2, 30));
 		}
 
@@ -372,9 +372,9 @@ namespace Example
 			ventTrigger.AddComponent<VentTrigger>();
 			ventTrigger.active = false;
 			kitchen.ventFruitTarget = Point("VentFruitTarget", go.transform, new Vector3(0, 15.3f, 1));
-			GameObject vent = Obj("Vent", go.transform, new Vector3(3.5f, 17.5f, 0));
+			GameObject vent = Obj("Vent", go.transform, new Vector3(3.5f, 14, -4.75f));
 			GameObject grate = Obj("VentGrate", vent.transform);
-			Box(grate, new Vector3(2, 1, 1), false);
+			Box(grate, new Vector3(2, 1, 1.5f), false);
 			grate.AddComponent<VentCollider>().myCam = cameraObject;
 			kitchen.ventSplatterColors = Fill(7, Color.white);
 			kitchen.ventSplatterLeft = Add<ParticleEmitter>("VentSplatterLeft", go.transform);
@@ -392,12 +392,29 @@ namespace Example
 				kitchen.rightCabFieldScoreGO = Obj("RightCabinetFieldScore", go.transform, new Vector3(8.8f, 13, 0));
 				kitchen.rightCabFieldScore = kitchen.rightCabFieldScoreGO.AddComponent<SpriteText>();
 			}
+			// The cabinets' doors stand in front of the buddy's spots; the kitchen's open and close
+			// clips slide each one aside and back.
+			foreach (string side in new[] { "l", "r" })
+			{
+				float shut = side == "l" ? -8.8f : 8.8f, open = shut * 1.4f;
+				string cabinetDoor = "CabinetDoor_" + side;
+				Box(Obj(cabinetDoor, go.transform, new Vector3(shut, 14, -1.2f)), new Vector3(3.5f, 3.5f, 0.5f), false);
+				kitchen.myAnim.AddClip(DoorClip(cabinetDoor, shut, open), "cabinet_i" + side + "_open");
+				kitchen.myAnim.AddClip(DoorClip(cabinetDoor, open, shut), "cabinet_i" + side + "_close");
+			}
 			// The cabinet door on the right: a fruit that strikes it banks into the right blender.
 			GameObject door = Obj("Door", go.transform, new Vector3(8, 9.25f, -2));
 			GameObject doorPanel = Obj("DoorPanel", door.transform);
-			Box(doorPanel, new Vector3(1, 6.5f, 8), false);
+			Box(doorPanel, new Vector3(1, 6.5f, 6), false);
 			doorPanel.AddComponent<DoorCollider>();
 			return kitchen;
+		}
+
+		static AnimationClip DoorClip(string cabinetDoor, float from, float to)
+		{
+			var clip = new AnimationClip();
+			clip.SetCurve(cabinetDoor, typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0, from), new Keyframe(1, to)));
+			return clip;
 		}
 
 		static Component MakeCuttingBoard()

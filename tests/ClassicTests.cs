@@ -9,7 +9,7 @@ namespace Tests
 		// Flings from the bottom centre of the screen (320 x 480): the end point picks the target.
 		const string Centre = "fling 160 20 160 200", Left = "fling 160 20 80 200", Right = "fling 160 20 240 200";
 		const string BankOffDoor = "fling 160 20 320 200", Board = "fling 160 20 320 80", Microwave = "fling 160 20 0 80";
-		const string Vent = "fling 160 20 160 320";
+		const string Vent = "fling 160 20 160 320", BankOffVent = "fling 160 20 280 320";
 
 		static mgr_Game Game { get { return mgr_Game.s_Instance; } }
 		static Play Start() { return Play.Mode("btn_Classic").Until(() => Game.fruitState == 1, 10); }
@@ -42,8 +42,10 @@ namespace Tests
 			Assert.Equal(300, Game.gameScore);
 			Served(play).Do(BankOffDoor, "wait 1.5", "text txt_Score");
 			Assert.True(play.Saw("txt_Score: 750"), play.Output);
-			Assert.Equal(3, Game.gameKills);
-			Assert.Equal(3, Game.gameFlings);
+			Served(play).Do(BankOffVent, "wait 1.5");
+			Assert.Equal(1200, Game.gameScore);
+			Assert.Equal(4, Game.gameKills);
+			Assert.Equal(4, Game.gameFlings);
 		}
 
 		[Fact]
@@ -99,14 +101,25 @@ namespace Tests
 		{
 			var play = Start().Do(Right, "wait 1.5");
 			Assert.Equal("ani_Knock", Play.Find<PackedSprite>("Messages").CurAnimName);
-			play.Until(() => Game.knockActive, 3).Do("shake");
+			play.Until(() => Game.knockActive, 3);
+			string atBuddy = Game.theKitchen.currCabinet == 0 ? "fling 160 20 0 260" : "fling 160 20 320 260";
+			Served(play);
+			int before = HudSeconds();
+			play.Do(atBuddy, "wait 2.5");
+			Assert.True(HudSeconds() <= before, "the shut cabinet let the fruit through");
+			play.Do("shake");
 			Assert.False(Game.knockActive);
 			Assert.Equal(3, Game.theKitchen.myState);
 			Served(play);
-			int before = HudSeconds();
-			play.Do(Game.theKitchen.currCabinet == 0 ? "fling 160 20 0 260" : "fling 160 20 320 260", "wait 2.5");
+			before = HudSeconds();
+			play.Do(atBuddy, "wait 2.5");
 			Assert.Equal("ani_BuddyBonus", Play.Find<PackedSprite>("Messages").CurAnimName);
 			Assert.InRange(HudSeconds(), before + 5 - 3, before + 5);
+			play.Until(() => Game.theKitchen.myState == 1, 5);
+			Served(play);
+			before = HudSeconds();
+			play.Do(atBuddy, "wait 2.5");
+			Assert.True(HudSeconds() <= before, "the shut cabinet let the fruit through");
 		}
 
 		[Fact]
@@ -165,7 +178,8 @@ namespace Tests
 			play.Until(() => balloon.position.y < 10, 8);
 			Served(play);
 			float Predicted() { return balloon.position.x + (balloon.position.x < 0 ? 1 : -1) * 2 * 0.8f; }
-			play.Until(() => Mathf.Abs(Predicted()) < 4, 8);
+			// Clear of the vent grate's column (x 2.5 to 4.5), which would bank the fruit on into a blender.
+			play.Until(() => Predicted() > -4 && Predicted() < 2, 8);
 			int before = HudSeconds();
 			play.Do(Play.Aimed(Predicted(), 4.8f, 320), "wait 2");
 			Assert.Equal(1, Game.balloonPops);

@@ -1,6 +1,8 @@
 // Stand-in for the engine's (UnityEngine) built-in components and assets. Audio, rendering,
 // particles and animation only keep their state; a clip or an animation plays for its length
-// (one second unless the scene sets another), so isPlaying turns false when it ends.
+// (one second unless the scene sets another), so isPlaying turns false when it ends. A clip given
+// curves moves the animated object's children each frame, and holds its end pose once it ends.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -55,14 +57,45 @@ namespace UnityEngine
 		}
 	}
 
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		/// <summary>The value at this time: straight between the keys, held before the first and after the last.</summary>
+		public float Evaluate(float time)
+		{
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time < keys[i].time)
+					return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time);
+			return keys[keys.Length - 1].value;
+		}
+	}
+
 	public sealed class AnimationClip : Object
 	{
 		public float length = 1;
+		internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
+
+		/// <summary>Animates a localPosition axis ("localPosition.x") of the child at the path; the clip lasts until its last key.</summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add((relativePath, propertyName, curve));
+			length = curves.Max(c => c.curve.keys[c.curve.keys.Length - 1].time);
+		}
 	}
 
 	public sealed class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		public AnimationClip clip;
 
 		/// <summary>The state of the named animation (a placeholder of one second unless the scene sets another).</summary>
@@ -91,6 +124,33 @@ namespace UnityEngine
 			return true;
 		}
 		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			clips[newName] = clip;
+			this[newName].length = clip.length;
+		}
+
+		/// <summary>Poses the children by the curves of each playing clip; a clip that has ended is held at its end.</summary>
+		internal void Sample()
+		{
+			foreach (AnimationState state in states.Values.Where(s => s.playing && clips.ContainsKey(s.name)).ToList())
+			{
+				AnimationClip clip = clips[state.name];
+				float time = (Time.time - state.startedAt) * Mathf.Abs(state.speed);
+				if (time >= state.length) { time = state.length; state.playing = false; }
+				foreach (var (path, property, curve) in clip.curves)
+				{
+					Transform child = transform.Find(path);
+					Vector3 pose = child.localPosition;
+					float value = curve.Evaluate(time);
+					if (property.EndsWith(".x")) pose.x = value;
+					else if (property.EndsWith(".y")) pose.y = value;
+					else pose.z = value;
+					child.localPosition = pose;
+				}
+			}
+		}
 	}
 
 	public class Texture : Object { }

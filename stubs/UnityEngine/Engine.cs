@@ -99,6 +99,7 @@ namespace UnityEngine
 				}
 				b.coroutines.RemoveAll(c => c.done);
 			}
+			foreach (Animation a in objects.Where(g => g.activeSelf && !g.destroyed).SelectMany(g => g.components.OfType<Animation>()).ToList()) a.Sample();
 			foreach (MonoBehaviour b in Running().ToList()) if (b.started && IsRunning(b)) Call(b, "LateUpdate", null, false);
 			foreach (Object o in destroyQueue.ToList()) DestroyNow(o);
 			destroyQueue.Clear();
