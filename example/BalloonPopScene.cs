@@ -202,7 +202,8 @@ namespace Example
 		// A balloon with its timer, its trigger below the basket line and its rider, made an asset.
 		static GameObject BalloonPrefab(string fruit, Transform bust)
 		{
-			GameObject go = Obj("pf_Balloon_" + fruit, null, new Vector3(0, 50, Rows[0].z));
+			// The config stacks the waiting balloons 4 apart below it through all the waves: all stay out of reach.
+			GameObject go = Obj("pf_Balloon_" + fruit, null, new Vector3(0, 100, Rows[0].z));
 			Audio(go);
 			Mode_BalloonPop_Balloon balloon = go.AddComponent<Mode_BalloonPop_Balloon>();
 			balloon.balloonTimer = go.AddComponent<UltimateTimer>();

@@ -78,6 +78,8 @@ namespace Example
 			menu.pnlSplash = splash.gameObject;
 
 			Transform main = Panel("pnl_MainMenu", ui).transform;
+			// The parade walks on the main menu: off the screen with it.
+			menu.fruitParent.transform.parent = main;
 			menu.pnlMenu = main.gameObject;
 			PanelButton("btn_Play", main, "pnl_ModeSelect", menu, "LoadModeSelectMenu");
 			PanelButton("btn_Options", main, "pnl_Options", menu, "LoadOptionsMenu");

@@ -109,10 +109,22 @@ namespace Example
 		void Press(string name)
 		{
 			GameObject go = Named(name, true);
-			UIButton control = go == null ? null : go.GetComponent<UIButton>();
+			UIButton control = go == null || !OnShownPanels(go.transform) ? null : go.GetComponent<UIButton>();
 			if (control == null) { Engine.Print("Error: no control named " + name); return; }
 			control.Press();
 			Frame();
+		}
+
+		/// <summary>A panel off the screen can't be touched: each panel above the control must be the one its manager shows.</summary>
+		static bool OnShownPanels(Transform control)
+		{
+			for (Transform t = control; t != null; t = t.parent)
+			{
+				UIPanelBase panel = t.GetComponent<UIPanelBase>();
+				UIPanelManager manager = t.parent == null ? null : t.parent.GetComponent<UIPanelManager>();
+				if (panel != null && manager != null && manager.CurrentPanel != panel) return false;
+			}
+			return true;
 		}
 
 		void Key(string name)

@@ -97,6 +97,11 @@ namespace Tests
 			Assert.NotNull(Flying().GetComponent<iTween>());
 			play.Until(() => Game.missCounts[0] > 0, 10);
 			Assert.Equal(1, Game.totBalloonMisses);
+
+			// In the last wave, the balloons still waiting for their release are out of reach.
+			play.Until(() => Game.currWave == 3 && Game.myMode == mgr_BalloonPop.GameMode.PlayTime, 40);
+			Served(play).Do("fling 160 20 160 260", "wait 1");
+			Assert.Equal(0, Game.hitCounts[2]);
 		}
 
 		[Fact]
@@ -138,7 +143,9 @@ namespace Tests
 			Assert.True(play.Saw("txt_Wave1_Hits: 1"));
 			Assert.True(play.Saw("txt_Wave1_Misses: 2"));
 			Assert.Equal(expected.ToString(), play.Pref("pf_modeBalloonPop_highScore"));
-			play.Do("press btn_WaveBreakdown", "wait 1");
+			// The back key during the page's slide is ignored.
+			play.Do("press btn_WaveBreakdown", "key Escape", "wait 1");
+			Assert.Equal(1, play.Count("Loaded scene Menu"));
 			Assert.Equal(Vector3.zero, Play.Find<Transform>("Page2").localPosition);
 			play.Do("press btn_BackToPage1", "wait 1");
 			Assert.Equal(Vector3.zero, Play.Find<Transform>("Page1").localPosition);
@@ -158,7 +165,7 @@ namespace Tests
 			Assert.Equal(2f, Time.timeScale);
 			play.Do("key Escape", "press btn_PauseRestart", "wait 1");
 			Assert.Equal(2, play.Count("Loaded scene Mode_BalloonPop"));
-			play.Do("key Menu", "press btn_PauseMainMenu", "wait 1");
+			play.Until(() => Game.myMode == mgr_BalloonPop.GameMode.PlayTime, 10).Do("key Menu", "press btn_PauseMainMenu", "wait 1");
 			Assert.Equal(2, play.Count("Loaded scene Menu"));
 		}
 	}

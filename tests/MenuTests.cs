@@ -39,7 +39,7 @@ namespace Tests
 		[Fact]
 		public void M2_options_are_written_and_read_back_on_the_next_launch()
 		{
-			var play = new Play("Menu").Do(Intro, "press btn_Options", "press tgl_SFX", "press tgl_Music", "press tgl_Voices", "press tgl_Special", "wait 2");
+			var play = new Play("Menu").Do(Intro, "press btn_WhatsNewContinue", "press btn_Options", "press tgl_SFX", "press tgl_Music", "press tgl_Voices", "press tgl_Special", "wait 2");
 			Assert.Equal("0", play.Pref("pf_sfxState"));
 			Assert.Equal("0", play.Pref("pf_musState"));
 			Assert.Equal("0", play.Pref("pf_fvoiceState"));
@@ -52,7 +52,7 @@ namespace Tests
 			Assert.Equal(0, Play.Find<UIStateToggleBtn>("tgl_Music").StateNum);
 			Assert.Equal(0, Play.Find<UIStateToggleBtn>("tgl_Voices").StateNum);
 			Assert.Equal(0, Play.Find<UIStateToggleBtn>("tgl_Special").StateNum);
-			next.Do("press tgl_Music", "wait 2");
+			next.Do(Intro, "press btn_Options", "press tgl_Music", "wait 2");
 			Assert.Equal("1", next.Pref("pf_musState"));
 			Assert.Equal(1f, Play.Find<AudioSource>("mgr_Music").volume);
 			Assert.True(Play.Find<AudioSource>("mgr_Music").isPlaying);
@@ -74,7 +74,7 @@ namespace Tests
 		[Fact]
 		public void M4_a_mode_loads_three_seconds_after_its_button_with_the_music_stopped()
 		{
-			var play = new Play("Menu").Do(Intro, "press btn_Play", "press btn_Zen", "wait 1");
+			var play = new Play("Menu").Do(Intro, "press btn_WhatsNewContinue", "press btn_Play", "press btn_Zen", "wait 1");
 			Assert.False(play.Saw("Mode_Zen"));
 			Assert.NotNull(Play.Find<iTween>("LoadingOrange"));
 			Assert.True(Play.Find<AudioSource>("mgr_Music").volume < 0.5f);
@@ -106,6 +106,7 @@ namespace Tests
 			play.Do("key Escape", "alert Exit");
 			Assert.Equal(2, play.Count("Alert: Exit Game"));
 			Assert.True(play.HasQuit);
+			Assert.Equal(play.Lines.IndexOf("Application quits") - 1, play.Lines.IndexOf("Analytics session ended"));
 		}
 
 		[Fact]
@@ -146,7 +147,7 @@ namespace Tests
 		[Fact]
 		public void M8_game_center_signs_in_and_shows_the_alias_then_the_achievements()
 		{
-			var play = new Play("Menu").Do(Intro, "press btn_GameCenter");
+			var play = new Play("Menu").Do(Intro, "press btn_WhatsNewContinue", "press btn_GameCenter");
 			Assert.True(Play.Find<mgr_GameCenter>("mgr_GameCenter").gcAuth);
 			Assert.Equal(System.Environment.UserName, Play.Find<SpriteText>("txt_GCAlias").Text);
 			Assert.False(play.Saw("achievements shown"));

@@ -27,7 +27,7 @@ namespace Tests
 		public static Play Mode(string button, bool lite = false, params string[] prefs)
 		{
 			var play = new Play("Menu", lite, null, new[] { "pf_fromGame\t1", "pf_WhatsNew_1_5_1\t1" }.Concat(prefs).ToArray());
-			return play.Do("wait 0.5", "press " + button, "wait 1.6");
+			return play.Do("wait 0.5", "press btn_Play", "press " + button, "wait 1.6");
 		}
 
 		/// <summary>Waits a frame at a time, at most the seconds given, until the condition holds.</summary>

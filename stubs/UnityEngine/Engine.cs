@@ -111,6 +111,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Running().ToList()) if (IsRunning(b)) Call(b, "OnApplicationPause", paused, true);
 		}
 
+		internal static void ApplicationQuit()
+		{
+			foreach (MonoBehaviour b in Running().ToList()) if (IsRunning(b)) Call(b, "OnApplicationQuit", null, false);
+			HasQuit = true;
+		}
+
 		static IEnumerable<MonoBehaviour> Running()
 		{
 			return objects.Where(g => g.activeSelf && !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>());

@@ -81,7 +81,7 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 		public static void OpenURL(string url) { Engine.Print("Open URL: " + url); }
-		public static void Quit() { Engine.Print("Application quits"); Engine.HasQuit = true; }
+		public static void Quit() { Engine.ApplicationQuit(); Engine.Print("Application quits"); }
 	}
 
 	public static class Resources

@@ -170,6 +170,9 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	// An undelayed tween begins (and sends onstart) as it starts, before the frame's Updates.
+	void Start() { if (!begun && delay <= 0) Begin(); }
+
 	void Update()
 	{
 		float now = Time.realtimeSinceStartup;
