@@ -177,11 +177,9 @@ namespace Tests
 			Transform balloon = Play.Find<Transform>("Balloon");
 			play.Until(() => balloon.position.y < 10, 8);
 			Served(play);
-			float Predicted() { return balloon.position.x + (balloon.position.x < 0 ? 1 : -1) * 2 * 0.8f; }
-			// Clear of the vent grate's column (x 2.5 to 4.5), which would bank the fruit on into a blender.
-			play.Until(() => Predicted() > -4 && Predicted() < 2, 8);
+			play.Until(() => Play.BalloonFling(balloon) != null, 8);
 			int before = HudSeconds();
-			play.Do(Play.Aimed(Predicted(), 4.8f, 320), "wait 2");
+			play.Do(Play.BalloonFling(balloon), "wait 2");
 			Assert.Equal(1, Game.balloonPops);
 			Assert.True(balloon.position.y > 10);
 			Assert.InRange(HudSeconds(), before + 5 - 3, before + 5);

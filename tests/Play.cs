@@ -56,6 +56,13 @@ namespace Tests
 			return "fling 160 20 " + (int)(160 + 160 * tilt) + " " + endY;
 		}
 
+		/// <summary>The strong fling that meets the balloon on its row, or null while that point is out of reach or in the vent grate's column (x 2.5 to 4.5), which would bank the fruit on into a blender.</summary>
+		public static string BalloonFling(Transform balloon)
+		{
+			float x = balloon.position.x + (balloon.position.x < 0 ? 1 : -1) * 2 * 0.8f;
+			return x > -4 && x < 2 ? Aimed(x, 4.8f, 320) : null;
+		}
+
 		public bool Saw(string text) { return Lines.Any(l => l.Contains(text)); }
 		public int Count(string text) { return Lines.Count(l => l.Contains(text)); }
 		public string Pref(string key) { return PlayerPrefs.All.Where(p => p.Key == key).Select(p => p.Value).FirstOrDefault(); }
