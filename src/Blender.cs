@@ -386,8 +386,11 @@ public class Blender : MonoBehaviour
 		// Returning to state 1 lets the next caught fruit start a new Catch-then-Blend cycle.
 		myState = 1;
 		
-		// Move the blender again.
-		MoveBlender(mgr_Game.s_Instance.currLevel);
+		// Move the blender again, unless the game is over.
+		if(mgr_Game.s_Instance.myMode != mgr_Game.GameMode.GameOver)
+		{
+			MoveBlender(mgr_Game.s_Instance.currLevel);
+		}
 	}
 	
 	// Called from 'StartBlender to play the audio

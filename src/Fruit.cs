@@ -209,7 +209,7 @@ public class Fruit : MonoBehaviour
 		iTween.RotateTo(base.gameObject, iTween.Hash(new object[]
 		{
 			"rotation",
-			theTrans.position,
+			theTrans.eulerAngles,
 			"time",
 			1f * Time.timeScale
 		}));
@@ -240,7 +240,7 @@ public class Fruit : MonoBehaviour
 		iTween.RotateTo(base.gameObject, iTween.Hash(new object[]
 		{
 			"rotation",
-			theTrans.position,
+			theTrans.eulerAngles,
 			"time",
 			1f * Time.timeScale
 		}));

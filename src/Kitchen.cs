@@ -284,8 +284,7 @@ public class Kitchen : MonoBehaviour
 	
 	public IEnumerator CloseCabinetComplete(int cabinet)
 	{
-		// Waits on the default clip length, not the close clip just played.
-		yield return new WaitForSeconds(myAnim.clip.length * Time.timeScale);
+		yield return new WaitForSeconds(myAnim["cabinet_il_close"].length * Time.timeScale);
 		if(cabinet == 0)
 		{
 			mgr_Game.s_Instance.LeftCabinetClosed();

@@ -66,12 +66,7 @@ public class Lime : MonoBehaviour
 	}
 	void Init()
 	{
-		if (mgr_Game.s_Instance.isSFXActive)
-		{
-			// The clip is loaded only if sound effects were on at start, so turning them on later
-			// leaves sfx_LimeHit null.
-			sfx_LimeHit = (AudioClip)Resources.Load("vo_Lime_Yelp");
-		}
+		sfx_LimeHit = (AudioClip)Resources.Load("vo_Lime_Yelp");
 		moveActive = false;
 	}
 	void PlaceLime()

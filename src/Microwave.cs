@@ -109,7 +109,9 @@ public class Microwave : MonoBehaviour
 			isActive = true;
 			Orange.s_Instance.MicroOpen();
 			// If no fruit is caught within 10 seconds, the door closes by itself.
-			StartCoroutine(MicroTimeout(10f * Time.timeScale));	//microTimeout
+			// An earlier opening's timeout is cancelled so it cannot close this one.
+			StopCoroutine("MicroTimeout");
+			StartCoroutine("MicroTimeout", 10f * Time.timeScale);	//microTimeout
 		}
 		
 		

@@ -249,7 +249,7 @@ public class Mistletoe : MonoBehaviour
     		meshRenderer.renderer.enabled = true;
     		// The duration is 1.0f / -1.0f, which gives -1 times timeScale; bobbing by 0.5 in y
     		// repeats through pingPong.
-    		animPos = AnimatePosition.Do(this.gameObject, EZAnimation.ANIM_MODE.By, this.myTransform.localPosition, new Vector3(myTransform.localPosition.x, myTransform.localPosition.y + 0.5f, myTransform.localPosition.z), EZAnimation.linear, 1.0f / -1.0f * Time.timeScale, 0.0f, null, null);
+    		animPos = AnimatePosition.Do(this.gameObject, EZAnimation.ANIM_MODE.By, this.myTransform.localPosition, new Vector3(0.0f, 0.5f, 0.0f), EZAnimation.linear, 1.0f / -1.0f * Time.timeScale, 0.0f, null, null);
     		animPos.pingPong = true;
 		}
 	}
@@ -478,8 +478,11 @@ public class Mistletoe : MonoBehaviour
 				{
 				    // call shutdown for mistletoe
 				    systemActive = false;
-				    // This assumes EnableMistletoe has already set animPos.
-				    animPos.Stop();
+				    // animPos is still null when the shutdown comes before EnableMistletoe has run.
+				    if (animPos != null)
+				    {
+				    	animPos.Stop();
+				    }
 				    audio.Stop();
 				    mistletoeShutdownActive = true;
 				    DespawnMistletoeDueToShutdown();

@@ -266,13 +266,15 @@ public class Mode_BalloonPop_Balloon : MonoBehaviour {
 		Hashtable hash 		= theParams as Hashtable;
 		GameObject balloon	= (GameObject) hash["balloon"];
 		
-		// The balloon is moved off screen at once. It is only deactivated after the miss sound, so
-		// with SFX off it stays active off screen.
+		// The balloon is moved off screen at once. With SFX on it is deactivated after the miss sound.
 		balloon.transform.position = new Vector3(0, 25, 0);
 		// Play the SFX if it's toggled on, then disable the balloon.
 		if (mgr_BalloonPop.s_Instance.isSFXActive) {
 			audio.PlayOneShot(this.sfx_BalloonMiss);
 			StartCoroutine(DisableGameObjectAfterAudioPlay(balloon, this.sfx_BalloonMiss.length * Time.timeScale));
+		}
+		else {
+			balloon.SetActiveRecursively(false);
 		}
 		
 		// Take stock of the balloons left.
@@ -327,11 +329,14 @@ public class Mode_BalloonPop_Balloon : MonoBehaviour {
 		myRider.transform.parent			= null;
 		myRider.SendMessage("BalloonDrop");
 		Instantiate(balloonBust, transform.localPosition, transform.localRotation);
-		balloon.SetActiveRecursively(false);
 		balloon.transform.position	= new Vector3(0, 25, 0);
-		// Play the SFX if it's toggled on.
+		// Play the SFX if it's toggled on, then disable the balloon; an inactive one plays no sound.
 		if (mgr_BalloonPop.s_Instance.isSFXActive) {
 			audio.PlayOneShot(this.sfx_BalloonPop);
+			StartCoroutine(DisableGameObjectAfterAudioPlay(balloon, this.sfx_BalloonPop.length * Time.timeScale));
+		}
+		else {
+			balloon.SetActiveRecursively(false);
 		}
 		
 		// Take stock of the balloons left.

@@ -93,9 +93,6 @@ public class Mode_BalloonPop_Results : MonoBehaviour
 	void Start()
 	{
 		fbButton.gameObject.SetActiveRecursively(false);
-		
-		// OnEnable registers the same back-button handler as well.
-		mgr_AndroidInput.s_Instance.AddHardwareBackButtonInputDelegate(OnAndroidHardwareBackButton);
 	}
 	
 	void OnDestroy()
@@ -173,6 +170,8 @@ public class Mode_BalloonPop_Results : MonoBehaviour
 		{
 			if( mgr_BalloonPop.s_Instance.isLiteVersion )
 			{
+				// The Amazon lite build has no message to post.
+				return;
 			}
 			else
 			{

@@ -218,7 +218,7 @@ public class Mode_Zen_Balloon : MonoBehaviour
 		ResetBalloon();
 		
 		mgr_Zen.s_Instance.BalloonBonus();
-        int balloonScore = scoreBasedOnConfig[(int)mgr_Zen.s_Instance.currentConfig];
+        int balloonScore = balloonHitScoreBasedOnConfig[(int)mgr_Zen.s_Instance.currentConfig];
         mgr_Zen.s_Instance.ScoreBalloonHit(balloonScore);
         DisplayFieldScore(balloonScore);
     }

@@ -108,7 +108,7 @@ public class Mode_Zen_BloodSpat : MonoBehaviour
     {
         // The fade takes lengthOfFall, the same as the drop, so the splat is almost invisible by
         // the time it is turned off.
-        FadeSpriteAlpha.Do(mySprite, EZAnimation.ANIM_MODE.By,
+        FadeSpriteAlpha.Do(mySprite, EZAnimation.ANIM_MODE.FromTo,
                            new Color(1,1,1,1),
                            new Color(1,1,1,0.0f),
                            EZAnimation.sinusIn, 

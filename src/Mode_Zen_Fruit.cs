@@ -169,7 +169,7 @@ public class Mode_Zen_Fruit : MonoBehaviour
 		// Tween times are scaled by Time.timeScale so they match the scaled WaitForSeconds delays
 		// used elsewhere; the oncomplete handler resets the fruit on arrival.
 		iTween.MoveTo(gameObject,iTween.Hash("position",theTrans.position,"time",1.0f * Time.timeScale,"oncomplete","MoveToStockingScoredZoneDone"));
-		iTween.RotateTo(gameObject,iTween.Hash("rotation",theTrans.position,"time", 1.0f * Time.timeScale));
+		iTween.RotateTo(gameObject,iTween.Hash("rotation",theTrans.eulerAngles,"time", 1.0f * Time.timeScale));
 		RecordKill();
 	}
 	/// <summary>
@@ -188,7 +188,7 @@ public class Mode_Zen_Fruit : MonoBehaviour
 		rigidbody.isKinematic = true;
 		myScorableObject = theBlender;
 		iTween.MoveTo(gameObject,iTween.Hash("position",theTrans.position,"time",1.0f * Time.timeScale,"oncomplete","MoveToScoredZoneDone"));
-		iTween.RotateTo(gameObject,iTween.Hash("rotation",theTrans.position,"time", 1.0f * Time.timeScale));
+		iTween.RotateTo(gameObject,iTween.Hash("rotation",theTrans.eulerAngles,"time", 1.0f * Time.timeScale));
 		RecordKill();
 	}
 	/// <summary>

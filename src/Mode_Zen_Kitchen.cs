@@ -409,9 +409,7 @@ public class Mode_Zen_Kitchen : MonoBehaviour
 	/// <returns>The cabinet complete.</returns>
 	public IEnumerator CloseCabinetComplete(int cabinet)
 	{
-		// myAnim.clip is the default clip, not the close clip just played, so this wait is the
-		// default clip's length.
-		yield return new WaitForSeconds((myAnim.clip.length) * Time.timeScale);
+		yield return new WaitForSeconds((myAnim["cabinet_il_close"].length) * Time.timeScale);
 		iTween.Stop(myBuddy);
 		if(cabinet == 0)
 		{

@@ -77,11 +77,7 @@ public class Mode_Zen_Lime : MonoBehaviour
 	
 	//Private Methods	
 	private void Init(){
-		// The clip is loaded only if SFX is on when Init runs. If it is off, sfx_LimeHit stays
-		// null.
-		if(mgr_Zen.s_Instance.isSFXActive){
-			sfx_LimeHit = (AudioClip)Resources.Load("vo_Lime_Yelp");
-		}
+		sfx_LimeHit = (AudioClip)Resources.Load("vo_Lime_Yelp");
 		
 		moveActive = false;
 		limesInQueue = 0;

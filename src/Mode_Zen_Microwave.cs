@@ -98,8 +98,10 @@ public class Mode_Zen_Microwave : MonoBehaviour
 			isActive = true;
 			Mode_Zen_Orange.s_Instance.MicroOpen();
 			
-			// If no fruit is caught, the door closes on its own after this timeout.
-			StartCoroutine(MicroTimeout(10.0f * Time.timeScale));
+			// If no fruit is caught, the door closes on its own after this timeout; an earlier
+			// opening's timeout is cancelled so it cannot close this one.
+			StopCoroutine("MicroTimeout");
+			StartCoroutine("MicroTimeout", 10.0f * Time.timeScale);
 		}
 		// This runs after the open branch. A successful open has already set isActive, so the
 		// inactive click only plays when the door did not open.

@@ -425,7 +425,10 @@ public class Mode_Zen_Mistletoe : MonoBehaviour
 		//We want to check to make sure that the event is intended for the mistletoe system
 		if(mistletoeSpawnIndex == zone && systemActive && !mistletoeShutdownActive){
 			systemActive = false;
-			animPos.Stop();
+			// animPos is still null when the shutdown comes before EnableMistletoe has run.
+			if(animPos != null){
+				animPos.Stop();
+			}
 			audio.Stop();
 			mistletoeShutdownActive = true;
 			DespawnMistletoeDueToShutdown();

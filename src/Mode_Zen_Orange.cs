@@ -196,9 +196,12 @@ public class Mode_Zen_Orange : MonoBehaviour
                currAudioClip = voFruitWelcome[theFruit];
                specialServed = true;
            }
+           else
+           {
+               // A fruit already welcomed gets no second welcome.
+               return;
+           }
            
-           // If a fruit was already welcomed, currAudioClip keeps whatever clip it last held, so a
-           // previous line may be replayed here.
            if(Mode_Zen_Mistletoe.s_Instance.SystemAudioComplete == true)
            {
                PlayOrangeAudioFruitServed(fruitServed);

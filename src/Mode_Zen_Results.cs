@@ -123,6 +123,8 @@ public class Mode_Zen_Results : MonoBehaviour
         {
             if (mgr_Zen.s_Instance.isLiteVersion == true)
             {
+                // The Amazon lite build has no message to post.
+                return;
             }
             else
                 tPost = "I scored " + gameScore.Text + " playing @AnnoyingOrange: #KitchenCarnage Endless Mode for Android by @KitchenStudio. http://get.example/kc-amazon";
@@ -133,7 +135,6 @@ public class Mode_Zen_Results : MonoBehaviour
             return;
         }
 
-        // For the Amazon lite build tPost stays empty and is still posted.
         TwitterAndroid.postUpdate(tPost);
         EtceteraAndroid.showAlert("Post Complete", "Your game score has been posted to your Twitter feed!", "OK");
         FlurryAndroid.logEvent("g_Twitter Post");

@@ -180,8 +180,11 @@ public class Orange : MonoBehaviour
 			currAudioClip = voFruitWelcome[theFruit];
 			specialServed = true;
 		}
-		// If the fruit was already welcomed, currAudioClip keeps its previous value, so the last
-		// clip is replayed with a fruit response.
+		else
+		{
+			// A fruit already welcomed gets no second welcome.
+			return;
+		}
 		if (Mistletoe.s_Instance.SystemAudioComplete)
 		{
 			PlayOrangeAudioFruitServed(fruitServed);

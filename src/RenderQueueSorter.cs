@@ -36,6 +36,7 @@ public class RenderQueueSorter : MonoBehaviour {
 			}
 		}
 		
+		queuesSet = true;
 		Destroy(this);
 	}
 }

@@ -152,6 +152,8 @@ public class Results : MonoBehaviour
 			
 			if ( mgr_Game.s_Instance.isLiteVersion )
 			{
+				// The Amazon lite build has no message to post.
+				return;
 			}
 			else
 			{

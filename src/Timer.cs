@@ -119,6 +119,8 @@ public class Timer : MonoBehaviour {
 		timerActive = false;
 		gameTimeHUD.Text = ":00";
 		iTween.Stop(gameObject);
+		iTween.Stop(gameTimeHUD.gameObject);
+		gameTimeHUD.transform.localScale = new Vector3(1,1,1);
 		timeLeft = 0;
 		mgr_Game.s_Instance.TimerExpired();
 		timerExpired = true;
@@ -142,7 +144,8 @@ public class Timer : MonoBehaviour {
 		audio.Stop();
 		audio.clip = null;
 		iTween.Stop(gameObject);
-		gameObject.transform.localScale = new Vector3(1,1,1);
+		iTween.Stop(gameTimeHUD.gameObject);
+		gameTimeHUD.transform.localScale = new Vector3(1,1,1);
 		bonusTime = theTime;
 		float endVal = timeLeft + bonusTime;
 		iTween.ValueTo(gameObject, iTween.Hash( "from", timeLeft, 
@@ -170,7 +173,7 @@ public class Timer : MonoBehaviour {
 	
 	/// <summary>
 	/// Each punch calls FinalTime again on completion, so it loops until iTween.Stop is called on
-	/// this object.
+	/// the HUD.
 	/// </summary>
 	private void FinalTime () {
 		iTween.PunchScale(gameTimeHUD.gameObject, iTween.Hash(	"amount", new Vector3(2, 2, 0),

@@ -174,10 +174,10 @@ public class mgr_Config_BalloonPop : MonoBehaviour
                 //instantiate balloon prefab
                 switch (tempBalloon.fruitType)
                 {
-                    // An unknown fruit type spawns nothing, but go still holds the previous
-                    // balloon from an earlier iteration.
+                    // An unknown fruit type spawns nothing.
                     default:
                         Debug.LogError("Invalid Mode_BalloonPop_Fruit.Type in switch statement. Mode_BalloonPop_Fruit.Type is: " + waveObjects[i].Balloons[j].fruitType);
+                        go = null;
                         break;
 
                     case Mode_BalloonPop_Fruit.Type.Apple:

@@ -1438,7 +1438,7 @@ public class mgr_Game : MonoBehaviour
 			//Resume
 			FlurryAndroid.logEvent("g_App Resumed");
 			
-			if (myMode != GameMode.GameOver && myMode != GameMode.Results && myMode != GameMode.Init) 
+			if (myMode != GameMode.GameOver && myMode != GameMode.Results && myMode != GameMode.Init && !isGamePaused) 
 			{
 				//pause game
 				PauseGame();

@@ -6,8 +6,7 @@ public class mgr_GameCenter : MonoBehaviour {
 	public bool gcAuth = false;
 	public SpriteText GCAliasTxt;
 	
-	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		gcAva = GameCenterBinding.isGameCenterAvailable(); 
 		GameCenterManager.loadPlayerDataFailed += loadPlayerDataFailed;
 		GameCenterManager.playerDataLoaded += playerDataLoaded;
@@ -17,8 +16,8 @@ public class mgr_GameCenter : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Subscribed in Start but removed here, so a re-enabled component does not get its handlers
-    /// back; the GameCenterManager events are static and would otherwise keep this object alive.
+    /// Subscribed in OnEnable and removed here; the GameCenterManager events are static and would
+    /// otherwise keep this object alive.
     /// </summary>
     void OnDisable()
     {
@@ -50,7 +49,6 @@ public class mgr_GameCenter : MonoBehaviour {
 	
 	void playerAuthenticated()
 	{
-		// Stays true once set, since playerLoggedOut leaves it unchanged.
 		gcAuth = true;
 		GCShowUN();
 	}
@@ -64,7 +62,7 @@ public class mgr_GameCenter : MonoBehaviour {
 	
 	void playerLoggedOut()
 	{
-
+		gcAuth = false;
 	}
 	
 	

@@ -112,6 +112,7 @@ namespace Tests
 			Assert.Equal(1, Game.hitCounts[0]);
 			Assert.Equal(1, Game.totBalloonHits);
 			Assert.Equal(1f, Game.gameFlings);
+			Assert.False(play.Saw("Can not play a disabled audio source"), play.Output);
 		}
 
 		[Fact]
@@ -149,6 +150,11 @@ namespace Tests
 			Assert.Equal(Vector3.zero, Play.Find<Transform>("Page2").localPosition);
 			play.Do("press btn_BackToPage1", "wait 1");
 			Assert.Equal(Vector3.zero, Play.Find<Transform>("Page1").localPosition);
+			// The back key leaves the results once.
+			var back = (Delegate)typeof(mgr_AndroidInput).GetField("hardwareBackButtonInputDelegate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mgr_AndroidInput.s_Instance);
+			Assert.Single(back.GetInvocationList(), d => d.Target is Mode_BalloonPop_Results);
+			play.Do("key Escape", "wait 1");
+			Assert.Equal(2, play.Count("Loaded scene Menu"));
 
 			var worse = Start("pf_modeBalloonPop_highScore\t900000");
 			worse.Until(() => worse.Saw("Panel pnl_Results brought in"), 60);

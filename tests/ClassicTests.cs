@@ -61,6 +61,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void C2_each_kind_of_fruit_is_welcomed_and_answers_once()
+		{
+			var play = Start();
+			var answers = new System.Collections.Generic.Dictionary<string, int>();
+			for (int serve = 0; serve < 6; serve++)
+			{
+				Fruit fruit = Engine.Objects.First(g => g.active && g.GetComponent<Fruit>() != null && g.GetComponent<Fruit>().myState == 1).GetComponent<Fruit>();
+				bool answered = false;
+				for (int frame = 0; frame < 75; frame++)
+				{
+					play.Do("wait 0.0333");
+					answered |= fruit.audio.isPlaying && fruit.audio.clip.name == "vo_" + fruit.tag + "_Welcome";
+				}
+				if (answered) answers[fruit.tag] = answers.TryGetValue(fruit.tag, out int n) ? n + 1 : 1;
+				Served(play.Do("fling 160 20 160 400", "wait 2"));
+			}
+			Assert.NotEmpty(answers);
+			Assert.All(answers.Values, n => Assert.Equal(1, n));
+		}
+
+		[Fact]
 		public void C2_a_weak_or_slow_swipe_flings_nothing()
 		{
 			var play = Start().Do("fling 160 20 160 30", "fling 160 20 160 200 1", "wait 1");
@@ -190,6 +211,10 @@ namespace Tests
 		{
 			var play = Start();
 			Stocking stocking = Play.Find<Stocking>("Stocking");
+			Mistletoe mistletoe = Play.Find<Mistletoe>("Mistletoe");
+			play.Until(() => mistletoe.MistletoeSystemActive, 30).Do("wait 0.5");
+			// The mistletoe bobs half a unit above its spot.
+			Assert.InRange((mistletoe.transform.localPosition - mistletoe.spawnPositions[mistletoe.MistletoeSpawnIndex]).magnitude, 0, 0.51f);
 			play.Until(() => stocking.fruitTriggers.Any(t => t.gameObject.active), 30);
 			Served(play);
 			int before = Game.gameScore;
@@ -198,11 +223,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void C9_a_zone_shut_before_the_mistletoe_shows_ends_its_round()
+		{
+			var play = Start();
+			Mistletoe mistletoe = Play.Find<Mistletoe>("Mistletoe");
+			play.Until(() => mistletoe.MistletoeSystemActive, 30);
+			mgr_Game.EndMistletoeGamePlay(mistletoe.MistletoeSpawnIndex);
+			play.Do("wait 2");
+			Assert.False(mistletoe.MistletoeSystemActive);
+			Assert.False(mistletoe.renderer.enabled);
+			Assert.Equal(1000f, mistletoe.transform.localPosition.y);
+		}
+
+		[Fact]
 		public void C10_time_up_ends_the_game_with_results_and_the_high_score()
 		{
 			var play = Start().Do(Centre, "wait 1.5");
 			Served(play).Do("fling 160 20 160 400", "wait 106");
 			Assert.True(play.Saw("Panel pnl_Results brought in"), play.Output);
+			// The hurry-up punch of the HUD's time ends with the timer.
+			Transform time = Play.Find<Transform>("txt_Time");
+			Assert.Null(time.GetComponent<iTween>());
+			Assert.Equal(Vector3.one, time.localScale);
 			play.Do("text txt_Result_gameScore", "text txt_Result_overallKills", "text txt_Result_accuracy", "text txt_Result_level");
 			Assert.True(play.Saw("txt_Result_gameScore: 200"));
 			Assert.True(play.Saw("txt_Result_overallKills: 1"));

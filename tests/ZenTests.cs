@@ -94,7 +94,13 @@ namespace Tests
 			Served(play).Do("press btn_OpenDoor", "wait 0.5");
 			Assert.True(GameObject.Find("MicroTrigger"), "the microwave did not open");
 			int before = Game.gameScore;
-			play.Do(Microwave, "wait 11");
+			// Charged again and reopened once the caught fruit cooks, the door keeps its own ten seconds.
+			play.Do(Microwave).Until(() => !GameObject.Find("MicroTrigger"), 3).Do("wait 2");
+			GameObject micro = Play.Find<Transform>("Microwave").gameObject;
+			for (int i = 0; i < 3; i++) micro.SendMessage("AddPower");
+			play.Do("press btn_OpenDoor", "wait 9");
+			Assert.True(GameObject.Find("MicroTrigger"), "the first opening's timeout closed the door");
+			play.Do("wait 1");
 			Assert.Equal(1, Game.nukesThisGame);
 			int nuke = Game.gameScore - before;
 			Assert.True(nuke >= 500 * 3 * 2 && nuke % (500 * 3) == 0, "nuke score " + nuke);
@@ -111,7 +117,7 @@ namespace Tests
 			int before = Game.gameScore;
 			play.Do(Play.BalloonFling(balloon), "wait 2");
 			Assert.Equal(1, Game.balloonPops);
-			Assert.Equal(before + 3000, Game.gameScore);
+			Assert.Equal(before + 500, Game.gameScore);
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the engine's (UnityEngine) built-in components and assets. Audio, rendering,
-// particles and animation only keep their state; a clip or an animation plays for its length
+// particles and animation only keep their state (a source on an inactive object plays nothing); a clip or an animation plays for its length
 // (one second unless the scene sets another), so isPlaying turns false when it ends. A clip given
 // curves moves the animated object's children each frame, and holds its end pose once it ends.
 using System;
@@ -23,11 +23,18 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return Time.realtimeSinceStartup - startedAt < (loop ? float.PositiveInfinity : playLength); }
+			get { return gameObject.active && Time.realtimeSinceStartup - startedAt < (loop ? float.PositiveInfinity : playLength); }
+		}
+		// As in the engine, a source on an inactive object plays nothing.
+		bool Disabled()
+		{
+			if (gameObject.active) return false;
+			Debug.LogWarning("Can not play a disabled audio source");
+			return true;
 		}
 		public void Play()
 		{
-			if (clip == null) return;
+			if (clip == null || Disabled()) return;
 			startedAt = Time.realtimeSinceStartup;
 			playLength = clip.length;
 		}
@@ -35,7 +42,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1); }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
-			if (oneShot == null) return;
+			if (oneShot == null || Disabled()) return;
 			if (!isPlaying) { startedAt = Time.realtimeSinceStartup; playLength = 0; }
 			playLength = Mathf.Max(playLength, Time.realtimeSinceStartup - startedAt + oneShot.length);
 		}
