@@ -1,7 +1,8 @@
 // Stand-in for the engine's (UnityEngine) built-in components and assets. Audio, rendering,
-// particles and animation only keep their state (a source on an inactive object plays nothing); a clip or an animation plays for its length
-// (one second unless the scene sets another), so isPlaying turns false when it ends. A clip given
-// curves moves the animated object's children each frame, and holds its end pose once it ends.
+// particles and animation only keep their state; a clip or an animation plays for its length
+// (one second unless the scene sets another), so isPlaying turns false when it ends, and a sound
+// source on an inactive object plays nothing. A clip given curves moves the animated object's
+// children each frame, and holds its end pose once it ends.
 using System;
 using System.Collections.Generic;
 using System.Linq;
