@@ -50,10 +50,10 @@ public class ParadeFruit : MonoBehaviour
 		mySprite.PlayAnim(1);
 		mouthMove = true;
 		iTween.PunchScale(gameObject, new Vector3(1.1f, 1.1f, 0f), 1f * Time.timeScale);
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("Fruit", gameObject.tag);
+		Dictionary<string, string> flurryParams = new Dictionary<string, string>();
+		flurryParams.Add("Fruit", gameObject.tag);
 		// The analytics event names the touched fruit by its GameObject tag.
-		FlurryAndroid.logEvent("m_Parade Fruit Touched", dictionary);
+		FlurryAndroid.logEvent("m_Parade Fruit Touched", flurryParams);
 	}
 
 	private void Update()

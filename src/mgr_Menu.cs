@@ -299,7 +299,7 @@ public class mgr_Menu : MonoBehaviour
 				GameObject gmoPubManager = Instantiate( Resources.Load( "MoPubAndroidManager" ) ) as GameObject;
 				adManager = gmoPubManager.GetComponent<MoPubAndroidManager>();
 				
-				GameObject vungleManager = Instantiate( Resources.Load( "VungleAndroidManager" ) ) as GameObject;
+				Instantiate( Resources.Load( "VungleAndroidManager" ) );
 				VungleAndroid.init( "YOUR_VUNGLE_APP_ID" );
 			}
 			else if( mgr_Settings.s_Instance.isAmazonBuild )
