@@ -140,13 +140,13 @@ public class Fruit : MonoBehaviour
 			this.myState = 2;
 			// xMult spans -1 at the left screen edge to 1 at the right, 0 at the centre; on a 1000
 			// wide screen a touch at 750 gives 0.5.
-			if (mgr_Game.s_Instance.touchStopXPos > (float)Screen.width / 2f)
+			if (mgr_Game.s_Instance.touchStopXPos > Screen.width / 2f)
 			{
-				this.xMult = (mgr_Game.s_Instance.touchStopXPos - (float)Screen.width / 2f) / ((float)Screen.width - (float)Screen.width / 2f);
+				this.xMult = (mgr_Game.s_Instance.touchStopXPos - Screen.width / 2f) / (Screen.width - Screen.width / 2f);
 			}
 			else
 			{
-				this.xMult = (mgr_Game.s_Instance.touchStopXPos - (float)Screen.width / 2f) / ((float)Screen.width / 2f);
+				this.xMult = (mgr_Game.s_Instance.touchStopXPos - Screen.width / 2f) / (Screen.width / 2f);
 			}
 			// yMult is the swipe share of maxSwipeDist and can pass 1 on a long swipe, so y and z
 			// force are clamped below.
@@ -378,17 +378,16 @@ public class Fruit : MonoBehaviour
 	{
 		if (mgr_Game.s_Instance.isVOActive)
 		{
-			int num = Random.Range(0, this.voBalloonEnter.Length);
-			string text = this.voBalloonEnter[num];
+			string clipName = this.voBalloonEnter[Random.Range(0, this.voBalloonEnter.Length)];
 			// On Android this line swaps in a separate clip.
-			if (text == "vo_Starfruit_StarringMe")
+			if (clipName == "vo_Starfruit_StarringMe")
 			{
 				if (Application.platform == RuntimePlatform.Android)
 				{
-					text = "vo_Starfruit_StarringMe_Droid";
+					clipName = "vo_Starfruit_StarringMe_Droid";
 				}
 			}
-			this.currAudioClip = (AudioClip)Resources.Load(text);
+			this.currAudioClip = (AudioClip)Resources.Load(clipName);
 			this.PlayFruitAudio();
 			// Waits for the clip to end before calling BalloonEnter; null clip here would throw.
 			base.StartCoroutine(this.BalloonSpeakComplete(this.currAudioClip.length * Time.timeScale));
@@ -415,12 +414,11 @@ public class Fruit : MonoBehaviour
 	{
 		if (mgr_Game.s_Instance.isVOActive && this.voWelcomeResponse.Length > 0)
 		{
-			int num = Random.Range(0, this.voWelcomeResponse.Length);
-			string text = this.voWelcomeResponse[num];
-			if (!string.IsNullOrEmpty(text))
+			string clipName = this.voWelcomeResponse[Random.Range(0, this.voWelcomeResponse.Length)];
+			if (!string.IsNullOrEmpty(clipName))
 			{
 				audio.volume = 1f;
-				this.currAudioClip = (AudioClip)Resources.Load(text);
+				this.currAudioClip = (AudioClip)Resources.Load(clipName);
 				this.PlayFruitAudio();
 			}
 			else
@@ -442,7 +440,7 @@ public class Fruit : MonoBehaviour
 		}
 		rigidbody.isKinematic = false;
 		// Random spin of -25 to 24, since the int Range excludes its upper bound.
-		rigidbody.AddRelativeTorque(Vector3.forward * (float)Random.Range(-25, 25));
+		rigidbody.AddRelativeTorque(Vector3.forward * Random.Range(-25, 25));
 		this.StartTimer();
 	}
 
