@@ -355,7 +355,7 @@ public class mgr_Game : MonoBehaviour
 		//Start up the mgr_Settings if not already running.
 		if (!mgr_Settings.s_Instance)
 		{
-			GameObject mgrPrefab = (GameObject)Instantiate(Resources.Load("pf_Settings"));
+			Instantiate(Resources.Load("pf_Settings"));
 			DontDestroyOnLoad(mgr_Settings.s_Instance);
 		}
 		//Run Mistletoe Mini-game system start
@@ -366,7 +366,7 @@ public class mgr_Game : MonoBehaviour
 		//Start up the Android Input Manager if not already done so.
 		if (!mgr_AndroidInput.s_Instance)
 		{
-			GameObject mgrPrefab = (GameObject)Instantiate(Resources.Load("pf_AndroidInput"));
+			Instantiate(Resources.Load("pf_AndroidInput"));
 			DontDestroyOnLoad(mgr_AndroidInput.s_Instance);
 		}
 		
@@ -534,8 +534,8 @@ public class mgr_Game : MonoBehaviour
 					{
                     	//get info useful for flick
 						
-						float touchEnd = (float)this.touchStartPosition[1];
-						float touchCurr = (float)(touchReviewed.position[1]);
+						float touchEnd = this.touchStartPosition[1];
+						float touchCurr = touchReviewed.position[1];
 	                	
 						if (this.myPlatform == 2)
 						{
@@ -693,7 +693,7 @@ public class mgr_Game : MonoBehaviour
 		fruitState = 0;
 		
 		//see if sfx is on or not
-		if (PlayerPrefs.GetInt("pf_sfxState") == 1) 
+		if (PlayerPrefs.GetInt("pf_sfxState") == AudioPref.ON) 
 		{
 			isSFXActive = true;
 		}
@@ -703,7 +703,7 @@ public class mgr_Game : MonoBehaviour
 		}
 		
 		//see if fruit voiceover is on or not
-		if (PlayerPrefs.GetInt("pf_fvoiceState") == 1) 
+		if (PlayerPrefs.GetInt("pf_fvoiceState") == AudioPref.ON) 
 		{
 			isVOActive = true;
 		}
@@ -713,7 +713,7 @@ public class mgr_Game : MonoBehaviour
 		}
 		
 		//see if music is on or not
-		if (PlayerPrefs.GetInt("pf_musState") == 1) 
+		if (PlayerPrefs.GetInt("pf_musState") == AudioPref.ON) 
 		{
 			isMUSActive = true;
 		}
@@ -723,7 +723,7 @@ public class mgr_Game : MonoBehaviour
 		}
 		
 		//see if special effects are on or not
-		if (PlayerPrefs.GetInt("pf_specialState") == 1) 
+		if (PlayerPrefs.GetInt("pf_specialState") == AudioPref.ON) 
 		{
 			isSpecialActive = true;
 		}
@@ -733,7 +733,7 @@ public class mgr_Game : MonoBehaviour
 		}
 		
 		//see if vibration is on or not
-		if (PlayerPrefs.GetInt("pf_vibrationState") == 1) 
+		if (PlayerPrefs.GetInt("pf_vibrationState") == AudioPref.ON) 
 		{
 			isVibrationActive = true;
 		}
