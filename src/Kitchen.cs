@@ -231,8 +231,7 @@ public class Kitchen : MonoBehaviour
 			}
 			
 			// The clip is loaded even with voice off, since BuddyComplete waits on its length.
-			int temp = UnityEngine.Random.Range(0,voBuddyTalk.Length);
-			currAudioClip = (AudioClip)Resources.Load(voBuddyTalk[temp]);
+			currAudioClip = (AudioClip)Resources.Load(voBuddyTalk[UnityEngine.Random.Range(0,voBuddyTalk.Length)]);
 			if(mgr_Game.s_Instance.isVOActive)
 			{
 				myBuddyAnim.PlayAnim(aniBuddyTalk[mgr_Game.s_Instance.currLevel]);

@@ -43,8 +43,8 @@ public class Lime : MonoBehaviour
 
 				// The spin runs opposite to the travel direction at 22 degrees per second, so the
 				// lime appears to roll.
-				int direction = 22 * (myDir * -1);
-				transform.Rotate(Vector3.forward, Time.deltaTime * direction, Space.World);
+				int rotSpeed = 22 * (myDir * -1);
+				transform.Rotate(Vector3.forward, Time.deltaTime * rotSpeed, Space.World);
 			}
 			else
 			{
