@@ -63,7 +63,7 @@ namespace Example
 			Audio(managerObject);
 			dynamic game = managerObject.AddComponent(kinds.manager);
 			game.myCam = camera;
-			game.killCounts = new int[7];
+			game.killCounts = new int[FruitNames.Length];
 			game.minSwipeDist = 100f;
 			game.maxSwipeDist = 245f;
 			game.maxSwipeTime = 0.5f;
@@ -376,7 +376,7 @@ namespace Example
 			GameObject grate = Obj("VentGrate", vent.transform);
 			Box(grate, new Vector3(2, 1, 1.5f), false);
 			grate.AddComponent<VentCollider>().myCam = cameraObject;
-			kitchen.ventSplatterColors = Fill(7, Color.white);
+			kitchen.ventSplatterColors = Fill(FruitNames.Length, Color.white);
 			kitchen.ventSplatterLeft = Add<ParticleEmitter>("VentSplatterLeft", go.transform);
 			kitchen.ventSplatterRight = Add<ParticleEmitter>("VentSplatterRight", go.transform);
 			FieldScore(kitchen, go.transform, new Vector3(0, 12, 0));
@@ -457,7 +457,7 @@ namespace Example
 			board.bitDispenserEmit = Add<ParticleEmitter>("BitDispenser", go.transform);
 			board.squashParticleSystemLeft = Add<ParticleEmitter>("SquashParticlesLeft", go.transform);
 			board.squashParticleSystemRight = Add<ParticleEmitter>("SquashParticlesRight", go.transform);
-			board.deathSplatColors = Fill(7, Color.white);
+			board.deathSplatColors = Fill(FruitNames.Length, Color.white);
 			foreach (string chop in new[] { "apple", "banana", "cantaloupe", "figglecorn", "holiday", "pineapple", "tomato", "starfruit", "strawberry" })
 				kinds.board.GetField(chop + "Chop").SetValue(board, MakeChop(chop + "Chop"));
 			FieldScore(board, go.transform, new Vector3(0, 1, 0));
