@@ -62,14 +62,9 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     private Material deathSplatEmitterMat;
     public static SquashEvent SquashServed;
 
-    public Mode_Zen_CuttingBoard()
-    {
-    }
-
     public void Awake()
     {
         this.Init();
-        return;
     }
 
     public void OnTriggerEnter(Collider other)
@@ -97,45 +92,45 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         // The offsets are added to fruitPos only for this one hand-off. They are cleared again
         // once the message has gone out.
         this.myFruit = other.gameObject;
-        string str = this.myFruit.tag;
-        if (str == "Apple")
+        string fruitTag = this.myFruit.tag;
+        if (fruitTag == "Apple")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.appleOffset;
             this.fruitPos.transform.eulerAngles = new Vector3(0f, 0f, 0f);
         }
-        else if (str == "Banana")
+        else if (fruitTag == "Banana")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.bananaOffset;
             this.fruitPos.transform.eulerAngles = new Vector3(0f, 0f, 90f);
         }
-        else if (str == "Cantaloupe")
+        else if (fruitTag == "Cantaloupe")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.cantaloupeOffset;
         }
-        else if (str == "Pineapple")
+        else if (fruitTag == "Pineapple")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.pineappleOffset;
             this.fruitPos.transform.eulerAngles = new Vector3(0f, 0f, 90f);
         }
-        else if (str == "Strawberry")
+        else if (fruitTag == "Strawberry")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.strawberryOffset;
             this.fruitPos.transform.eulerAngles = new Vector3(0f, 0f, -60f);
         }
-        else if (str == "Tomato")
+        else if (fruitTag == "Tomato")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.tomatoOffset;
         }
-        else if (str == "Special")
+        else if (fruitTag == "Special")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.specialOffset;
         }
-        else if (str == "Figglecorn")
+        else if (fruitTag == "Figglecorn")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.figglecornOffset;
             this.fruitPos.transform.eulerAngles = new Vector3(0f, 0f, 90f);
         }
-        else if (str == "Holiday")
+        else if (fruitTag == "Holiday")
         {
             this.fruitPos.transform.position = this.fruitPos.transform.position + this.holidayOffset;
         }
@@ -159,7 +154,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         // on top of this one.
         this.fruitPos.transform.localPosition = new Vector3(0f, 0f, 0f);
         this.fruitPos.transform.eulerAngles = new Vector3(0f, 0f, 0f);
-        return;
     }
 
     /// <summary>
@@ -179,15 +173,14 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         this.fieldScore.Text = string.Empty;
         this.isGameOver = false;
         this.myState = 1;
-        return;
     }
 
     public void RandomPlace()
     {
         // The integer Range excludes the upper bound, giving 1..100. Values 1..75 pick Squash, so
         // squash runs 75% of the time and knife 25%.
-        int num = UnityEngine.Random.Range(1, 101);
-        if (num <= 75)
+        int tRoll = UnityEngine.Random.Range(1, 101);
+        if (tRoll <= 75)
         {
             this.currentDeathObject = DeathObject.Squash;
         }
@@ -195,13 +188,11 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             this.currentDeathObject = DeathObject.Knife;
         }
-        // activeRows holds how many rows are open for each config. Range(0, item) returns
-        // 0..item-1, which indexes startPositions and endPositions. For example, 3 open rows give
-        // 0, 1 or 2.
-        int item = this.activeRows[(int)mgr_Zen.s_Instance.currentConfig];
-        int num1 = UnityEngine.Random.Range(0, item);
-        this.PositionBoard(num1);
-        return;
+        // activeRows holds how many rows are open for each config. Range(0, openRows) returns
+        // 0..openRows-1, which indexes startPositions and endPositions. For example, 3 open rows
+        // give 0, 1 or 2.
+        int openRows = this.activeRows[(int)mgr_Zen.s_Instance.currentConfig];
+        this.PositionBoard(UnityEngine.Random.Range(0, openRows));
     }
 
     /// <summary>
@@ -223,7 +214,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         // Sliding in. The board ignores fruit until the tween's oncomplete calls BoardWait.
         this.myState = 2;
         this.ShowBoard();
-        return;
     }
 
     public void ShowBoard()
@@ -231,7 +221,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         // Durations are multiplied by Time.timeScale throughout this class. A 0.5 scale gives 0.5
         // s of scaled time.
         iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.endPositions[this.posNum], "time", 1f * Time.timeScale, "easetype", iTween.EaseType.easeOutQuad, "oncomplete", "BoardWait" }));
-        return;
     }
 
     /// <summary>
@@ -242,7 +231,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         this.myState = 3;
         // Opens a 5-second window, scaled by timeScale, for a fruit to land.
         base.StartCoroutine(this.BoardTimeout(5f * Time.timeScale));
-        return;
     }
 
     /// <summary>
@@ -252,13 +240,11 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     private System.Collections.IEnumerator BoardTimeout(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
-        int state = this.myState;
-        if (state == 3)
+        if (this.myState == 3)
         {
             this.myState = 8;
             iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.startPositions[this.posNum], "islocal", true, "time", 1f * Time.timeScale, "easetype", iTween.EaseType.easeInQuad, "oncomplete", "BoardAtRest" }));
         }
-        yield break;
     }
 
     /// <summary>
@@ -279,7 +265,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
         }
         base.StartCoroutine(this.BoardDelay());
-        return;
     }
 
     /// <summary>
@@ -292,7 +277,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             this.RandomPlace();
         }
-        yield break;
     }
 
     /// <summary>
@@ -317,7 +301,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         }
         // State 5 lets Update wait for the reveal animation to end before moving on.
         this.myState = 5;
-        return;
     }
 
     /// <summary>
@@ -330,13 +313,13 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             this.squash.mySprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
             this.squash.mySprite.gameObject.transform.localPosition = this.squash.leftBoardStartSmashPos;
-            AnimatePosition.Do(this.squash.mySprite.gameObject, EZAnimation.ANIM_MODE.To, this.squash.leftBoardEndSmashPos, new EZAnimation.Interpolator(EZAnimation.expIn), 1f * Time.timeScale, 0f, null, new EZAnimation.CompletionDelegate(this.SquashSmashAnimFinished));
+            AnimatePosition.Do(this.squash.mySprite.gameObject, EZAnimation.ANIM_MODE.To, this.squash.leftBoardEndSmashPos, new EZAnimation.Interpolator(EZAnimation.expIn), 1f * Time.timeScale, 0f, null, this.SquashSmashAnimFinished);
         }
         else
         {
             this.squash.mySprite.gameObject.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
             this.squash.mySprite.gameObject.transform.localPosition = this.squash.rightBoardStartSmashPos;
-            AnimatePosition.Do(this.squash.mySprite.gameObject, EZAnimation.ANIM_MODE.To, this.squash.rightBoardStartSmashPos, this.squash.rightBoardEndSmashPos, new EZAnimation.Interpolator(EZAnimation.expIn), 1f * Time.timeScale, 0f, null, new EZAnimation.CompletionDelegate(this.SquashSmashAnimFinished));
+            AnimatePosition.Do(this.squash.mySprite.gameObject, EZAnimation.ANIM_MODE.To, this.squash.rightBoardStartSmashPos, this.squash.rightBoardEndSmashPos, new EZAnimation.Interpolator(EZAnimation.expIn), 1f * Time.timeScale, 0f, null, this.SquashSmashAnimFinished);
         }
         if (mgr_Zen.s_Instance.isSFXActive)
         {
@@ -350,13 +333,11 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             Mode_Zen_CuttingBoard.SquashServed();
         }
-        yield break;
     }
 
     private void SquashSmashAnimFinished(EZAnimation anim)
     {
         this.KillFruit();
-        return;
     }
 
     /// <summary>
@@ -366,14 +347,13 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     public void KillFruit()
     {
         this.myState = 7;
-        DeathObject deathObject = this.currentDeathObject;
-        if (deathObject != DeathObject.Knife)
+        if (this.currentDeathObject != DeathObject.Knife)
         {
-            if (deathObject == DeathObject.Squash)
+            if (this.currentDeathObject == DeathObject.Squash)
             {
                 this.KillFruitViaSquash();
             }
-            else if (deathObject == DeathObject.Marshmellow)
+            else if (this.currentDeathObject == DeathObject.Marshmellow)
             {
                 this.KillFruitViaMarshmellow();
             }
@@ -382,19 +362,16 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             this.KillFruitViaKnife();
         }
-        return;
     }
 
     private void KillFruitViaMarshmellow()
     {
-        return;
     }
 
     private void KillFruitViaSquash()
     {
         this.squash.mySprite.PlayAnim("ani_Dizzy");
         this.StartSquashEmit();
-        return;
     }
 
     /// <summary>
@@ -408,13 +385,13 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             Handheld.Vibrate();
         }
-        Mode_Zen_Fruit component = this.myFruit.GetComponent<Mode_Zen_Fruit>();
+        Mode_Zen_Fruit tFruit = this.myFruit.GetComponent<Mode_Zen_Fruit>();
         // Colour slots are looked up by fruit type, not in enum order, so deathSplatColors needs
         // at least 7 entries (indices 0..6). Banana and Special share slot 1, and Strawberry and
         // Holiday share slot 5.
         if (mgr_Zen.s_Instance.isSpecialActive)
         {
-            switch (component.myType)
+            switch (tFruit.myType)
             {
                 case Mode_Zen_Fruit.Type.Apple:
                     {
@@ -465,28 +442,25 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
             this.squashParticleSystemLeft.emit = true;
             this.squashParticleSystemRight.emit = true;
             // Screen splats start 0.07 s, scaled, after the squash particles.
-            base.StartCoroutine(this.CameraSplat(0.07f * Time.timeScale, component));
+            base.StartCoroutine(this.CameraSplat(0.07f * Time.timeScale, tFruit));
         }
         // Score is the fruit's value for the config plus 100 per config index. For example, config
         // 2 and a fruit score of 50 give 50 + 200 = 250.
         this.boardVal = 100 * (int)mgr_Zen.s_Instance.currentConfig;
-        int num = component.myScoreBasedOnConfig[(int)mgr_Zen.s_Instance.currentConfig] + this.boardVal;
-        mgr_Zen.s_Instance.ScoreFruit(num);
-        this.DisplayFieldScore(num);
+        int tScore = tFruit.myScoreBasedOnConfig[(int)mgr_Zen.s_Instance.currentConfig] + this.boardVal;
+        mgr_Zen.s_Instance.ScoreFruit(tScore);
+        this.DisplayFieldScore(tScore);
         // Retraction waits 0.75 s, scaled, so the splat and score are visible first.
         base.StartCoroutine(this.BoardComplete(0.75f * Time.timeScale));
-        return;
     }
 
     private System.Collections.IEnumerator CameraSplat(float delay, Mode_Zen_Fruit fruit)
     {
         yield return new WaitForSeconds(delay);
-        Mode_Zen_BloodSpat[] mZenBloodSpatArray = this.bloodSpats;
-        for (int i = 0; i < mZenBloodSpatArray.Length; i++)
+        for (int i = 0; i < this.bloodSpats.Length; i++)
         {
-            mZenBloodSpatArray[i].Spawn(fruit);
+            this.bloodSpats[i].Spawn(fruit);
         }
-        yield break;
     }
 
     private void KillFruitViaKnife()
@@ -507,7 +481,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
         }
         base.StartCoroutine(this.StartKnifeEmit());
-        return;
     }
 
     /// <summary>
@@ -515,7 +488,7 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     /// </summary>
     private System.Collections.IEnumerator StartKnifeEmit()
     {
-        GameObject gameObject;
+        GameObject chop;
 
         yield return new WaitForSeconds(0.25f * Time.timeScale);
         this.myFruit.SendMessage("BoardDone");
@@ -536,49 +509,49 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         // pieces match how the fruit lay.
         if (this.myFruit.tag == "Apple")
         {
-            gameObject = this.appleChop;
+            chop = this.appleChop;
             this.appleChop.transform.position = this.killPosition.position;
             this.appleChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Banana")
         {
-            gameObject = this.bananaChop;
+            chop = this.bananaChop;
             this.bananaChop.transform.position = this.killPosition.position;
             this.bananaChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Cantaloupe")
         {
-            gameObject = this.cantaloupeChop;
+            chop = this.cantaloupeChop;
             this.cantaloupeChop.transform.position = this.killPosition.position;
             this.cantaloupeChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Pineapple")
         {
-            gameObject = this.pineappleChop;
+            chop = this.pineappleChop;
             this.pineappleChop.transform.position = this.killPosition.position;
             this.pineappleChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Strawberry")
         {
-            gameObject = this.strawberryChop;
+            chop = this.strawberryChop;
             this.strawberryChop.transform.position = this.killPosition.position;
             this.strawberryChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Tomato")
         {
-            gameObject = this.tomatoChop;
+            chop = this.tomatoChop;
             this.tomatoChop.transform.position = this.killPosition.position;
             this.tomatoChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Special")
         {
-            gameObject = this.starfruitChop;
+            chop = this.starfruitChop;
             this.starfruitChop.transform.position = this.killPosition.position;
             this.starfruitChop.transform.rotation = this.myFruit.transform.rotation;
         }
         else if (this.myFruit.tag == "Figglecorn")
         {
-            gameObject = this.figglecornChop;
+            chop = this.figglecornChop;
             this.figglecornChop.transform.position = this.killPosition.position;
             this.figglecornChop.transform.rotation = this.myFruit.transform.rotation;
         }
@@ -586,24 +559,23 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         {
             if (this.myFruit.tag != "Holiday")
             {
-                gameObject = null;
+                chop = null;
             }
             else
             {
-                gameObject = this.holidayChop;
+                chop = this.holidayChop;
                 this.holidayChop.transform.position = this.killPosition.position;
                 this.holidayChop.transform.rotation = this.myFruit.transform.rotation;
             }
         }
-        gameObject.GetComponent<FruitChop>().DoChopAnim();
-        Mode_Zen_Fruit mZenFruit = this.myFruit.GetComponent<Mode_Zen_Fruit>();
+        chop.GetComponent<FruitChop>().DoChopAnim();
+        Mode_Zen_Fruit tComp = this.myFruit.GetComponent<Mode_Zen_Fruit>();
         // Same score rule as the squash path: fruit value plus 100 times the config index.
         this.boardVal = 100 * (int)mgr_Zen.s_Instance.currentConfig;
-        int num = mZenFruit.myScoreBasedOnConfig[(int)mgr_Zen.s_Instance.currentConfig] + this.boardVal;
-        mgr_Zen.s_Instance.ScoreFruit(num);
-        this.DisplayFieldScore(num);
+        int tScore = tComp.myScoreBasedOnConfig[(int)mgr_Zen.s_Instance.currentConfig] + this.boardVal;
+        mgr_Zen.s_Instance.ScoreFruit(tScore);
+        this.DisplayFieldScore(tScore);
         base.StartCoroutine(this.BoardComplete(0.75f * Time.timeScale));
-        yield break;
     }
 
     /// <summary>
@@ -613,22 +585,20 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     public void DisplayFieldScore(int theScore)
     {
         this.fieldScore.Text = theScore.ToString();
-        DeathObject deathObject = this.currentDeathObject;
-        if (deathObject == DeathObject.Knife)
+        if (this.currentDeathObject == DeathObject.Knife)
         {
             // oncompletetarget sends FieldScoreComplete to this object rather than to
             // fieldScoreGO.
             iTween.MoveFrom(this.fieldScoreGO, iTween.Hash(new object[] { "y", 0f, "time", 1.5f * Time.timeScale, "islocal", true, "oncomplete", "FieldScoreComplete", "oncompletetarget", base.gameObject }));
         }
-        else if (deathObject == DeathObject.Squash)
+        else if (this.currentDeathObject == DeathObject.Squash)
         {
             iTween.MoveFrom(this.fieldScoreGO, iTween.Hash(new object[] { "y", 0f, "time", 1.5f * Time.timeScale, "islocal", true, "oncomplete", "FieldScoreComplete", "oncompletetarget", base.gameObject }));
         }
-        else if (deathObject == DeathObject.Marshmellow)
+        else if (this.currentDeathObject == DeathObject.Marshmellow)
         {
             iTween.MoveFrom(this.fieldScoreGO, iTween.Hash(new object[] { "y", 0f, "time", 1.5f * Time.timeScale, "islocal", true, "oncomplete", "FieldScoreComplete", "oncompletetarget", base.gameObject }));
         }
-        return;
     }
 
     /// <summary>
@@ -638,7 +608,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     {
         this.fieldScore.Text = string.Empty;
         mgr_Zen.s_Instance.StartBalloon();
-        return;
     }
 
     private System.Collections.IEnumerator BoardComplete(float waitTime)
@@ -678,7 +647,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         else if (this.currentDeathObject == DeathObject.Marshmellow)
         {
         }
-        yield break;
     }
 
     /// <summary>
@@ -690,13 +658,11 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
         this.squash.mySprite.PlayAnim("ani_Dizzy");
         iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.startPositions[this.posNum], "islocal", true, "time", 1f * Time.timeScale, "easetype", iTween.EaseType.easeInQuad, "oncomplete", "BoardAtRest" }));
         this.myState = 1;
-        return;
     }
 
     public void GameOver()
     {
         this.isGameOver = true;
-        return;
     }
 
     /// <summary>
@@ -707,7 +673,6 @@ public class Mode_Zen_CuttingBoard : MonoBehaviour
     {
         this.bloodSpats = UnityEngine.Object.FindObjectsOfType(typeof(Mode_Zen_BloodSpat)) as Mode_Zen_BloodSpat[];
         this.deathSplatEmitterMat = Prop_MaterialManager.Instance.MaterialForKey("mat_SquashSplat");
-        return;
     }
 
     public void Update()
