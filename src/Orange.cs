@@ -135,47 +135,47 @@ public class Orange : MonoBehaviour
 		{
 			return;
 		}
-		if (theFruit == 0 && !appleServed)
+		if (theFruit == (int)MBoard.MyFruitTypes.Apple && !appleServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			appleServed = true;
 		}
-		else if (theFruit == 1 && !bananaServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Banana && !bananaServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			bananaServed = true;
 		}
-		else if (theFruit == 2 && !tomatoServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Tomato && !tomatoServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			tomatoServed = true;
 		}
-		else if (theFruit == 3 && !cantaloupeServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Cantaloupe && !cantaloupeServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			cantaloupeServed = true;
 		}
-		else if (theFruit == 4 && !pineappleServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Pineapple && !pineappleServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			pineappleServed = true;
 		}
-		else if (theFruit == 5 && !strawberryServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Strawberry && !strawberryServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			strawberryServed = true;
 		}
-		else if (theFruit == 6 && !figglecornServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Figglecorn && !figglecornServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			figglecornServed = true;
 		}
-		else if (theFruit == 7 && !holidayServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Holiday && !holidayServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			holidayServed = true;
 		}
-		else if (theFruit == 8 && !specialServed)
+		else if (theFruit == (int)MBoard.MyFruitTypes.Special && !specialServed)
 		{
 			currAudioClip = voFruitWelcome[theFruit];
 			specialServed = true;

@@ -85,47 +85,47 @@ public class ServingBoard : MonoBehaviour {
 		if ( fruitName == "Apple" )
 		{
 			currFruit.transform.localPosition = appleOffset;
-			fruitID = 0;
+			fruitID = (int)MBoard.MyFruitTypes.Apple;
 		}
 		else if ( fruitName == "Banana" )
 		{
 			currFruit.transform.localPosition = bananaOffset;
-			fruitID = 1;
+			fruitID = (int)MBoard.MyFruitTypes.Banana;
 		}
 		else if ( fruitName == "Tomato" )
 		{
 			currFruit.transform.localPosition = tomatoOffset;
-			fruitID = 2;
+			fruitID = (int)MBoard.MyFruitTypes.Tomato;
 		}
 		else if ( fruitName == "Cantaloupe" )
 		{
 			currFruit.transform.localPosition = cantaloupeOffset;
-			fruitID = 3;
+			fruitID = (int)MBoard.MyFruitTypes.Cantaloupe;
 		}
 		else if ( fruitName == "Pineapple" )
 		{
 			currFruit.transform.localPosition = pineappleOffset;
-			fruitID = 4;
+			fruitID = (int)MBoard.MyFruitTypes.Pineapple;
 		}
 		else if ( fruitName == "Strawberry" )
 		{
 			currFruit.transform.localPosition = strawberryOffset;
-			fruitID = 5;
+			fruitID = (int)MBoard.MyFruitTypes.Strawberry;
 		}
 		else if ( fruitName == "Figglecorn" )
 		{
 			currFruit.transform.localPosition = figglecornOffset;
-			fruitID = 6;
+			fruitID = (int)MBoard.MyFruitTypes.Figglecorn;
 		}	 
 		else if ( fruitName == "Holiday" )
 		{
 			currFruit.transform.localPosition = holidayOffset;
-			fruitID = 7;
+			fruitID = (int)MBoard.MyFruitTypes.Holiday;
 		}
 		else if ( fruitName == "Special" )
 		{
 			currFruit.transform.localPosition = specialOffset;
-			fruitID = 8;
+			fruitID = (int)MBoard.MyFruitTypes.Special;
 		}
 		
 		ServeFruit();
