@@ -409,7 +409,7 @@ public class Mode_Zen_Fruit : MonoBehaviour
 			audio.PlayOneShot(vo_myScream);
 		}
 		rigidbody.isKinematic = false;
-		rigidbody.AddRelativeTorque(Vector3.forward * (float)Random.Range(-25,25));
+		rigidbody.AddRelativeTorque(Vector3.forward * Random.Range(-25,25));
 		StartTimer();
 	}
 	/// <summary>

@@ -653,7 +653,7 @@ public class mgr_Zen : MonoBehaviour
 		fruitState = 0;
 		
 		// Pause
-		if(PlayerPrefs.GetInt("pf_sfxState") == 1)
+		if(PlayerPrefs.GetInt("pf_sfxState") == AudioPref.ON)
 		{
 			isSFXActive = true;
 		}
@@ -662,7 +662,7 @@ public class mgr_Zen : MonoBehaviour
 			isSFXActive = false;
 		}
 		
-		if(PlayerPrefs.GetInt("pf_fvoiceState") == 1)
+		if(PlayerPrefs.GetInt("pf_fvoiceState") == AudioPref.ON)
 		{
 			isVOActive = true;
 		}
@@ -671,7 +671,7 @@ public class mgr_Zen : MonoBehaviour
 			isVOActive = false;
 		}	
 		
-		if(PlayerPrefs.GetInt("pf_musState") == 1)
+		if(PlayerPrefs.GetInt("pf_musState") == AudioPref.ON)
 		{
 			isMUSActive = true;
 		}
@@ -680,7 +680,7 @@ public class mgr_Zen : MonoBehaviour
 			isMUSActive = false;
 		}
 		
-		if(PlayerPrefs.GetInt("pf_specialState") == 1)
+		if(PlayerPrefs.GetInt("pf_specialState") == AudioPref.ON)
 		{
 			isSpecialActive = true;
 		}
@@ -689,7 +689,7 @@ public class mgr_Zen : MonoBehaviour
 			isSpecialActive = false;
 		}
 		
-		if(PlayerPrefs.GetInt("pf_vibrationState") == 1)
+		if(PlayerPrefs.GetInt("pf_vibrationState") == AudioPref.ON)
 		{
 			isVibrationActive = true;
 		}
