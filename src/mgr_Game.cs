@@ -1407,14 +1407,14 @@ public class mgr_Game : MonoBehaviour
 	//general
 	private void SetInputZones() 
 	{
-		float screenWidth = Screen.width * 0.50f;
+		float flickWidth = Screen.width * 0.50f;
 		float flickDist = Screen.height * 0.25f;
 		
-		float flickLeftX = screenWidth - Screen.width / 2f / 2f;
+		float flickLeftX = flickWidth - Screen.width / 2f / 2f;
 		
 		flickZone.x = flickLeftX;
 		flickZone.y = 0;
-		flickZone.width = screenWidth;
+		flickZone.width = flickWidth;
 		flickZone.height = flickDist;
 		
 		if (mgr_Settings.s_Instance.screenWidth <= 320)
