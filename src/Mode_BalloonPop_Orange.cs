@@ -119,39 +119,39 @@ public class Mode_BalloonPop_Orange : MonoBehaviour {
 	/// </summary>
 	public void FruitServed(int theFruit, GameObject fruitServed){
 		if(mgr_BalloonPop.s_Instance.isVOActive && !gameObject.audio.isPlaying){
-			if(theFruit == 0 && appleServed == false){
+			if(theFruit == (int)MBoard.MyFruitTypes.Apple && appleServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				appleServed = true;	
-			}else if(theFruit == 1 && bananaServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Banana && bananaServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				bananaServed = true;	
-			}else if(theFruit == 2 && tomatoServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Tomato && tomatoServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				tomatoServed = true;	
-			}else if(theFruit == 3 && cantaloupeServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Cantaloupe && cantaloupeServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				cantaloupeServed = true;	
-			}else if(theFruit == 4 && pineappleServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Pineapple && pineappleServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				pineappleServed = true;	
-			}else if(theFruit == 5 && strawberryServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Strawberry && strawberryServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				strawberryServed = true;	
-			}else if(theFruit == 6 && figglecornServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Figglecorn && figglecornServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				figglecornServed = true;	
-			}else if(theFruit == 7 && holidayServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Holiday && holidayServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				holidayServed = true;	
-			}else if(theFruit == 8 && specialServed == false){
+			}else if(theFruit == (int)MBoard.MyFruitTypes.Special && specialServed == false){
 				currAudioClip = voFruitWelcome[theFruit];
 				PlayOrangeAudioFruitServed(fruitServed);
 				specialServed = true;	

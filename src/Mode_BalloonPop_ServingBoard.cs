@@ -78,31 +78,31 @@ public class Mode_BalloonPop_ServingBoard : MonoBehaviour
 				
 		if(myTag == "Apple"){
 			currFruit.transform.localPosition = appleOffset;
-			fruitID = 0;
+			fruitID = (int)MBoard.MyFruitTypes.Apple;
 		}else if(myTag == "Banana"){
 			currFruit.transform.localPosition = bananaOffset;
-			fruitID = 1;
+			fruitID = (int)MBoard.MyFruitTypes.Banana;
 		}else if(myTag == "Tomato"){
 			currFruit.transform.localPosition = tomatoOffset;
-			fruitID = 2;
+			fruitID = (int)MBoard.MyFruitTypes.Tomato;
 		}else if(myTag == "Cantaloupe"){
 			currFruit.transform.localPosition = cantaloupeOffset;
-			fruitID = 3;
+			fruitID = (int)MBoard.MyFruitTypes.Cantaloupe;
 		}else if(myTag == "Pineapple"){
 			currFruit.transform.localPosition = pineappleOffset;
-			fruitID = 4;
+			fruitID = (int)MBoard.MyFruitTypes.Pineapple;
 		}else if(myTag == "Strawberry"){
 			currFruit.transform.localPosition = strawberryOffset;
-			fruitID = 5;
+			fruitID = (int)MBoard.MyFruitTypes.Strawberry;
 		}else if(myTag == "Figglecorn"){
 			currFruit.transform.localPosition = figglecornOffset;
-			fruitID = 6;
+			fruitID = (int)MBoard.MyFruitTypes.Figglecorn;
 		}else if(myTag == "Holiday"){
 			currFruit.transform.localPosition = holidayOffset;
-			fruitID = 7;
+			fruitID = (int)MBoard.MyFruitTypes.Holiday;
 		}else if(myTag == "Special"){
 			currFruit.transform.localPosition = specialOffset;
-			fruitID = 8;
+			fruitID = (int)MBoard.MyFruitTypes.Special;
 		}
 		
 		ServeFruit();	
