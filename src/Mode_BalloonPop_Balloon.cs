@@ -206,23 +206,23 @@ public class Mode_BalloonPop_Balloon : MonoBehaviour {
 		string tTag = fruit.gameObject.tag;
 		
 		if(tTag == "Apple"){
-			fruitID = 0;
+			fruitID = (int)MBoard.MyFruitTypes.Apple;
 		}else if(tTag == "Banana"){
-			fruitID = 1;
+			fruitID = (int)MBoard.MyFruitTypes.Banana;
 		}else if(tTag == "Tomato"){
-			fruitID = 2;	
+			fruitID = (int)MBoard.MyFruitTypes.Tomato;	
 		}else if(tTag == "Cantaloupe"){
-			fruitID = 3;	
+			fruitID = (int)MBoard.MyFruitTypes.Cantaloupe;	
 		}else if(tTag == "Pineapple"){
-			fruitID = 4;	
+			fruitID = (int)MBoard.MyFruitTypes.Pineapple;	
 		}else if(tTag == "Strawberry"){
-			fruitID = 5;	
+			fruitID = (int)MBoard.MyFruitTypes.Strawberry;	
 		}else if(tTag == "Figglecorn"){
-			fruitID = 6;	
+			fruitID = (int)MBoard.MyFruitTypes.Figglecorn;	
 		}else if(tTag == "Holiday"){
-			fruitID = 7;	
+			fruitID = (int)MBoard.MyFruitTypes.Holiday;	
 		}else if(tTag == "Special"){
-			fruitID = 8;	
+			fruitID = (int)MBoard.MyFruitTypes.Special;	
 		}
 		
 		
@@ -238,28 +238,28 @@ public class Mode_BalloonPop_Balloon : MonoBehaviour {
 	
 	private void ScaleShadowBasedOnHeight (object theParams) {
 		Hashtable hash 		= theParams as Hashtable;
-		GameObject sh		= (GameObject) hash["shadow"];
+		GameObject shadow	= (GameObject) hash["shadow"];
 		GameObject balloon	= (GameObject) hash["balloon"];
 		
 		// The shadow scale is a quarter of the balloon height, kept within 0.3 to 2. A height of 4
 		// gives 1, and a height of 10 is capped at 2.
 		float sizeDelta = balloon.transform.position.y * 0.25F;
-		float newX = 1;
+		float clampedSize = 1;
 		
 		if(sizeDelta >= shadowScaleMIN && sizeDelta <= shadowScaleMAX){
-			sh.transform.localScale = new Vector3(sizeDelta, sizeDelta, sizeDelta);
+			shadow.transform.localScale = new Vector3(sizeDelta, sizeDelta, sizeDelta);
 		}else{
 			if(sizeDelta < shadowScaleMIN){
-				newX = shadowScaleMIN;
+				clampedSize = shadowScaleMIN;
 			}else if(sizeDelta > shadowScaleMAX){
-				newX = shadowScaleMAX;
+				clampedSize = shadowScaleMAX;
 			}
 			
-			sh.transform.localScale = new Vector3(newX, newX, newX);
+			shadow.transform.localScale = new Vector3(clampedSize, clampedSize, clampedSize);
 		}
 		
 		// The shadow follows the balloon's x and stays on the ground plane at y = -5.
-		sh.transform.position = new Vector3(balloon.transform.position.x, -5, sh.transform.position.z);
+		shadow.transform.position = new Vector3(balloon.transform.position.x, -5, shadow.transform.position.z);
 	}
 	
 	private void KillBalloon (object theParams) {

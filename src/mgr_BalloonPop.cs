@@ -664,10 +664,10 @@ public class mgr_BalloonPop : MonoBehaviour
         for(int i = 0; i < balloonIcons.Length; i++)
         {
             balloonIcons[i] = Instantiate(balloonIconPrefab) as GameObject;
-            GameObject bg = balloonIcons[i];
-            bg.name = "balloonIcon" + (i + 1);
-            bg.active = false;
-            bg.transform.parent = ballooonIconHUD.transform;
+            GameObject balloonIcon = balloonIcons[i];
+            balloonIcon.name = "balloonIcon" + (i + 1);
+            balloonIcon.active = false;
+            balloonIcon.transform.parent = ballooonIconHUD.transform;
             
             if(i >= maxBalloonsInIconRow && i % maxBalloonsInIconRow == 0)
             {
@@ -677,7 +677,7 @@ public class mgr_BalloonPop : MonoBehaviour
             
             balloonIconHUDPositions[i] = new Vector3(newPos.x++, -(numOfIconRows - 1) * iconOffset, 0);
             
-            bg.transform.localPosition = balloonIconHUDPositions[i];
+            balloonIcon.transform.localPosition = balloonIconHUDPositions[i];
         }
         
         // Save the original position of the icons
@@ -1201,15 +1201,15 @@ public class mgr_BalloonPop : MonoBehaviour
     #region Flick Zone Controls
 	private void SetInputZones()
 	{
-	    float ofsetXPart = Screen.width * 0.5f; 
-	    float ofsetYPart = Screen.height * 0.25f;
+	    float flickWidth = Screen.width * 0.5f; 
+	    float flickDist = Screen.height * 0.25f;
 	    
-	    float minX = ofsetXPart - (Screen.width * 0.5f) / 2;
+	    float flickLeftX = flickWidth - (Screen.width * 0.5f) / 2;
 	    
-	    flickZone.x = minX;
+	    flickZone.x = flickLeftX;
 	    flickZone.y = 0.0f;
-	    flickZone.width = ofsetXPart;
-	    flickZone.height = ofsetYPart;
+	    flickZone.width = flickWidth;
+	    flickZone.height = flickDist;
 
 		if(mgr_Settings.s_Instance.screenWidth <= 320)// old iphone (320 x 480)
 	    {
