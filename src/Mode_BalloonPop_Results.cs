@@ -331,7 +331,7 @@ public class Mode_BalloonPop_Results : MonoBehaviour
 		{
 			// Hits divided by flings. This can exceed 1 if a single fling pops several balloons;
 			// the excess becomes the bonus below.
-			accuracyPercentValue = ((float)mgr_BalloonPop.s_Instance.totBalloonHits) / mgr_BalloonPop.s_Instance.gameFlings;			
+			accuracyPercentValue = mgr_BalloonPop.s_Instance.totBalloonHits / mgr_BalloonPop.s_Instance.gameFlings;			
 		}
 
 			
